@@ -1,0 +1,26 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class JapaneseAudioCrawler : MonoBehaviour
+{
+   
+
+    public IEnumerator DownloadJapaneseAudio(string kana, string kanji, string outputPath)
+    {
+        string url = "http://assets.languagepod101.com/dictionary/japanese/audiomp3.php?kana={0}&kanji={1}";
+        // The kana and kanji fill the two query parameters in that order, and the response is
+        // requested as MPEG audio.
+        var www = UnityWebRequestMultimedia.GetAudioClip(string.Format(url,kana,kanji), AudioType.MPEG);
+
+        yield return www.SendWebRequest();
+
+
+
+        // The raw response bytes are written to the file as they are, not a decoded AudioClip.
+        System.IO.File.WriteAllBytes(outputPath, www.downloadHandler.data);
+        Debug.Log("Saved: " + outputPath + ". " + www.downloadHandler.data.Length + " Bytes");
+    }
+
+
+}
