@@ -527,7 +527,7 @@ public class Eraser2D : MonoBehaviour
     /// <summary>
     /// UIのイベントトリガでここを呼び出してもらう
     /// </summary>
-    public void OnPressed()
+    public virtual void OnPressed()
     {
         if (this.m_nInited == 0)
         {

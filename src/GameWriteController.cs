@@ -1,7 +1,4 @@
-using Evnetix;
-using SS.Api;
 using UnityEngine;
-using UnityEngine.UI.Helpers;
 using TMPro;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -1,4 +1,3 @@
-using Evnetix;
 using TMPro;
 using UnityEngine;
 

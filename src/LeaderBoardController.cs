@@ -1,7 +1,5 @@
-using SS.Api;
 using UnityEngine;
 using TMPro;
-using UnityEngine.UI.Helpers;
 using UnityEngine.UI;
 
 public class LeaderBoardController : BaseLeaderBoardController

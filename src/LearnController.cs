@@ -339,6 +339,7 @@ public class LearnController : Controller
 
     private void ShowNotificationPopup()
     {
+        SceneManager.Popup("Popup", new PopupData(Localizes.GetString("YOU_SHOULD_ACCEPT_NOTIFICATION"), PopupType.OK, OnNotiPopupYes, null, PopupStyle.TEXT_ONLY, null));
     }
 
 	private void OnTokenReceived(object sender, TokenReceivedEventArgs token)

@@ -1,6 +1,5 @@
 #pragma warning disable
 using UnityEngine;
-using SS.Api;
 
 /// <summary>
 /// Mode data for learning; it only forwards level, unit and map mode to the base.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SS.Scene;
-using SS.Scene.Data;
 using TMPro;
 
 public class LocalizedTMproText : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using Firebase.Messaging;
 
 using SS.Scene;
-using SS.Scene.Data;
 
 public class NotificationRemote : MonoBehaviour
 {

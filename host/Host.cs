@@ -1,0 +1,150 @@
+// The start program: stands in for the Unity player. It registers the scene builders, loads the
+// Main scene through SS.Scene.SceneManager, runs frames and takes typed commands (README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class Host
+{
+    public readonly StringWriter output = new StringWriter();
+
+    /// <summary>Starts the game: the Main scene loaded and its first frame run.</summary>
+    public Host(string dataDir, bool offline = false)
+    {
+        Engine.output = output;
+        Engine.Reset(dataDir);
+        GameSparks.GameSparksServer.reachable = !offline;
+        Scenes.Register();
+        SceneManager.LoadScene(MainController.MAIN_SCENE_NAME);
+        Engine.Frame();
+    }
+
+    /// <summary>Runs one command and returns what was printed, then the screen.</summary>
+    public string Command(string line)
+    {
+        string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts.Length > 0 ? parts[0] : "show")
+        {
+            case "tap": Tap(arg); Engine.Frame(); break;
+            case "slide": Slide(arg); Engine.Frame(); break;
+            case "back": Engine.PressKey(KeyCode.Escape); Engine.Frame(); break;
+            case "wait": Engine.Frames(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "pause": Engine.SetPaused(true); Engine.Frame(); break;
+            case "resume": Engine.SetPaused(false); Engine.Frame(); break;
+            case "draw": Draw(arg); break;
+            case "popup": SS.Scene.SceneManager.Popup(arg); Engine.Frame(); break;
+            case "show": case "quit": break;
+            default: Debug.Log("Unknown command: " + line); break;
+        }
+        return TakeOutput() + Screen();
+    }
+
+    public string TakeOutput()
+    {
+        string s = output.ToString();
+        output.GetStringBuilder().Clear();
+        return s;
+    }
+
+    /// <summary>The loaded scenes, bottom to top, without the one of the objects kept across loads.</summary>
+    public static List<Scene> SceneStack()
+    {
+        var list = new List<Scene>();
+        for (int i = 0; i < SceneManager.sceneCount; i++)
+        {
+            Scene s = SceneManager.GetSceneAt(i);
+            if (s.isLoaded && s.name != "DontDestroyOnLoad") list.Add(s);
+        }
+        return list;
+    }
+
+    public static IEnumerable<T> Active<T>(Scene scene) where T : Component
+    {
+        return scene.GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<T>(false));
+    }
+
+    /// <summary>The active component of that type named so, top-most scene first.</summary>
+    public static T Find<T>(string name) where T : Component
+    {
+        return SceneStack().AsEnumerable().Reverse().SelectMany(Active<T>).FirstOrDefault(c => c.name == name);
+    }
+
+    void Tap(string name)
+    {
+        Button button = Find<Button>(name);
+        Toggle toggle = Find<Toggle>(name);
+        if (button != null && button.interactable) Engine.Run(() => button.onClick.Invoke());
+        else if (toggle != null && toggle.interactable) Engine.Run(() => toggle.isOn = !toggle.isOn);
+        else Debug.Log("No active button or toggle named " + name);
+    }
+
+    void Slide(string arg)
+    {
+        string[] parts = arg.Split(' ');
+        Slider slider = Find<Slider>(parts[0]);
+        if (slider != null && slider.interactable) Engine.Run(() => slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture));
+        else Debug.Log("No active slider named " + parts[0]);
+    }
+
+    void Draw(string arg)
+    {
+        Vector3[] points = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p =>
+        {
+            string[] xy = p.Split(',');
+            return new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+        }).ToArray();
+        PointerTrigger trigger = SceneStack().AsEnumerable().Reverse().SelectMany(Active<PointerTrigger>).FirstOrDefault();
+        Engine.SetMouse(points[0], true);
+        if (trigger != null) Engine.Run(() => trigger.onDown.Invoke());
+        Engine.Frame();
+        foreach (Vector3 p in points.Skip(1))
+        {
+            Engine.SetMouse(p, true);
+            Engine.Frame();
+        }
+        Engine.SetMouse(points[points.Length - 1], false);
+        if (trigger != null) Engine.Run(() => trigger.onUp.Invoke());
+        Engine.Frame();
+    }
+
+    public static string Screen()
+    {
+        var sb = new StringBuilder();
+        List<Scene> stack = SceneStack();
+        sb.AppendLine("Scenes: " + string.Join(" > ", stack.Select((s, i) => i == 0 ? s.name : s.name + " (popup)")));
+        foreach (Scene scene in stack)
+        {
+            sb.AppendLine("--- " + scene.name);
+            foreach (GameObject root in scene.GetRootGameObjects())
+            {
+                foreach (Component c in root.GetComponentsInChildren<Component>(false))
+                {
+                    if (c is Behaviour b && !b.enabled) continue;
+                    switch (c)
+                    {
+                        case TextMeshProUGUI t: if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " / ")); break;
+                        case Text t: if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " / ")); break;
+                        case Button bt: sb.AppendLine("  [" + bt.name + "]" + (bt.interactable ? "" : " [off]")); break;
+                        case Toggle tg: sb.AppendLine("  " + (tg.isOn ? "[x] " : "[ ] ") + tg.name + (tg.interactable ? "" : " [off]")); break;
+                        case Slider sl: sb.AppendLine("  " + sl.name + " = " + sl.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
+                        case KanjiRenderer kr: sb.Append(Strokes(kr)); break;
+                    }
+                }
+            }
+        }
+        return sb.ToString();
+    }
+
+    static string Strokes(KanjiRenderer renderer)
+    {
+        return "";
+    }
+}

@@ -1,0 +1,7 @@
+public enum GameMode
+{
+    MAP,
+    CHALLENGE,
+    // Stage play, as LoseController and GameMeanController name it.
+    NORMAL = MAP
+}

@@ -1,0 +1,5 @@
+public enum MapMode
+{
+    WRITING,
+    MEANING
+}

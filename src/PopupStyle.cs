@@ -1,0 +1,4 @@
+public enum PopupStyle
+{
+    TEXT_ONLY
+}

@@ -1,0 +1,102 @@
+// Stand-in for the Facebook SDK for Unity (a sign-in service): FB.Init succeeds; login succeeds as one
+// local user whose id and name are the settings stubUserId and stubUserName (the token is
+// "token-<id>|<name>", kept in persistentDataPath like the SDK's cached login); a picture request
+// answers with a blank placeholder texture. Answers come on a later frame.
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public enum HttpMethod { GET }
+
+    public interface IResult
+    {
+        string Error { get; }
+    }
+
+    public interface ILoginResult : IResult
+    {
+    }
+
+    public interface IGraphResult : IResult
+    {
+        Texture2D Texture { get; }
+    }
+
+    class Result : ILoginResult, IGraphResult
+    {
+        public string Error { get; set; }
+        public Texture2D Texture { get; set; }
+    }
+
+    public class AccessToken
+    {
+        public static AccessToken CurrentAccessToken { get; internal set; }
+        public string TokenString { get; private set; }
+        public string UserId { get; private set; }
+
+        internal AccessToken(string token)
+        {
+            TokenString = token;
+            UserId = token.Substring(6, token.IndexOf('|') - 6);
+        }
+    }
+
+    public static class FB
+    {
+        public static string stubUserId = "10001";
+        public static string stubUserName = "Local Player";
+
+        public static bool IsInitialized { get; private set; }
+        public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+
+        static string TokenFile { get { return Path.Combine(Application.persistentDataPath, "facebook_token.txt"); } }
+
+        public static void Init(InitDelegate onInitComplete)
+        {
+            SdkLater.Run(() =>
+            {
+                if (File.Exists(TokenFile))
+                {
+                    AccessToken.CurrentAccessToken = new AccessToken(File.ReadAllText(TokenFile));
+                }
+                IsInitialized = true;
+                onInitComplete?.Invoke();
+            });
+        }
+
+        public static void LogInWithReadPermissions(IEnumerable<string> perms = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            SdkLater.Run(() =>
+            {
+                AccessToken.CurrentAccessToken = new AccessToken("token-" + stubUserId + "|" + stubUserName);
+                File.WriteAllText(TokenFile, AccessToken.CurrentAccessToken.TokenString);
+                callback?.Invoke(new Result());
+            });
+        }
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
+        {
+            SdkLater.Run(() =>
+            {
+                var result = new Result();
+                var height = Regex.Match(query, @"/picture\?height=(\d+)");
+                if (height.Success)
+                {
+                    int size = int.Parse(height.Groups[1].Value);
+                    result.Texture = new Texture2D(size, size);
+                }
+                else
+                {
+                    result.Error = "The stand-in answers only picture requests: " + query;
+                }
+                callback?.Invoke(result);
+            });
+        }
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for Firebase Cloud Messaging: a TokenReceived subscriber receives this install's
+// registration token on a later frame; no message is ever sent to this device.
+using System;
+using System.Linq;
+
+namespace Firebase.Messaging
+{
+    public class FirebaseMessage
+    {
+        public string From { get; }
+    }
+
+    public class MessageReceivedEventArgs : EventArgs
+    {
+        public FirebaseMessage Message { get; }
+    }
+
+    public class TokenReceivedEventArgs : EventArgs
+    {
+        public TokenReceivedEventArgs(string token)
+        {
+            Token = token;
+        }
+
+        public string Token { get; }
+    }
+
+    public static class FirebaseMessaging
+    {
+        static readonly string token = "token-" + Guid.NewGuid();
+        static EventHandler<TokenReceivedEventArgs> tokenReceived;
+
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+        {
+            add
+            {
+                tokenReceived += value;
+                SdkLater.Run(() =>
+                {
+                    if (tokenReceived != null && tokenReceived.GetInvocationList().Contains(value))
+                    {
+                        value(null, new TokenReceivedEventArgs(token));
+                    }
+                });
+            }
+            remove { tokenReceived -= value; }
+        }
+
+        public static event EventHandler<MessageReceivedEventArgs> MessageReceived
+        {
+            add { }
+            remove { }
+        }
+    }
+}

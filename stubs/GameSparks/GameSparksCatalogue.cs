@@ -1,0 +1,23 @@
+// Stand-in for the game server's fixed data (set up in the GameSparks portal): daily-login gems,
+// achievement gem awards, virtual good prices (in gems) and meta collections (lists of documents).
+using System.Collections.Generic;
+
+namespace GameSparks
+{
+    public static class GameSparksCatalogue
+    {
+        // Gems for calendar days 1..30 (day 31 gets day 30's).
+        public static int[] dailyGems = { 1, 1, 2, 1, 1, 2, 5, 1, 1, 2, 1, 1, 2, 5, 1, 1, 2, 1, 1, 2, 5, 1, 1, 2, 1, 1, 2, 5, 5, 10 };
+        public static Dictionary<string, int> achievementGems = new Dictionary<string, int>
+        {
+            { "LikeFanPage", 5 }, { "Rate5Stars", 10 }, { "Share", 5 }, { "SubscribeYoutube", 5 }, { "ConnectFacebook", 10 }
+        };
+        public static Dictionary<string, int> goodPrices = new Dictionary<string, int> { { "RemoveAdsPermanently", 50 } };
+        public static Dictionary<string, List<object>> metaCollections = new Dictionary<string, List<object>>
+        {
+            { "football_trigger", new List<object> { new Dictionary<string, object> { { "football_mode", false } } } }
+        };
+        // Gems in the watch-an-ad box (OPEN_WATCH_BOX_2).
+        public static int box2Gems = 1;
+    }
+}

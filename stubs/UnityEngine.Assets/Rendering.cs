@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine's materials and renderers: Shader, Material, Renderer, SpriteRenderer,
+// MeshRenderer, LineRenderer (positions kept, nothing drawn) and the legacy Animation component.
+using System;
+
+namespace UnityEngine
+{
+    public class Shader : Object { }
+
+    public class Material : Object
+    {
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+
+        public Material(Shader shader) { }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] private Material m_Material;
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private int m_SortingOrder;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Color m_Color = Color.white;
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public Color color { get { return m_Color; } set { m_Color = value; } }
+    }
+
+    public class LineRenderer : Renderer
+    {
+        [SerializeField] private Vector3[] m_Positions = new Vector3[0];
+        [SerializeField] private Color m_StartColor = Color.white;
+        [SerializeField] private Color m_EndColor = Color.white;
+        [SerializeField] private bool m_UseWorldSpace = true;
+
+        public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
+        public Color endColor { get { return m_EndColor; } set { m_EndColor = value; } }
+        public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
+
+        public int positionCount
+        {
+            get { return m_Positions.Length; }
+            set { Array.Resize(ref m_Positions, value); }
+        }
+
+        public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+        public Vector3 GetPosition(int index) { return m_Positions[index]; }
+        public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
+    }
+
+    // A clip plays for a nominal length (scaled time), then the animation stops by itself.
+    public class Animation : Behaviour
+    {
+        private const float clipLength = 1f;
+        private float m_End = -1f;
+
+        public bool isPlaying { get { return Time.time < m_End; } }
+
+        public bool Play()
+        {
+            m_End = Time.time + clipLength;
+            return true;
+        }
+
+        public void Stop() { m_End = -1f; }
+    }
+}

@@ -1,0 +1,100 @@
+// Stand-in for the Unity engine's textures and sprites: Texture, Texture2D (real pixels, bottom row
+// first; JPG encoding and image decoding by StbImageWriteSharp/StbImageSharp), RenderTexture, Sprite.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4 }
+
+    public class Texture : Object
+    {
+        internal Color[] pixels;
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+
+        protected void Init(int w, int h)
+        {
+            width = w;
+            height = h;
+            pixels = new Color[w * h];
+        }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { Init(width, height); }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { Init(width, height); }
+
+        public Color GetPixel(int x, int y) { return pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)]; }
+        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+        public void SetPixels(Color[] colors) { SetPixels(0, 0, width, height, colors); }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (int j = 0; j < blockHeight; j++)
+                Array.Copy(colors, j * blockWidth, pixels, (y + j) * width + x, blockWidth);
+        }
+
+        public void Apply() { }
+
+        // Reads from RenderTexture.active, or the screen when none; nothing is rendered, so the
+        // screen reads blank.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            RenderTexture rt = RenderTexture.active;
+            for (int j = 0; j < (int)source.height; j++)
+                for (int i = 0; i < (int)source.width; i++)
+                {
+                    int sx = (int)source.x + i, sy = (int)source.y + j, dx = destX + i, dy = destY + j;
+                    if (dx < width && dy < height)
+                        pixels[dy * width + dx] = rt != null && sx < rt.width && sy < rt.height ? rt.pixels[sy * rt.width + sx] : default;
+                }
+        }
+
+        public byte[] EncodeToJPG(int quality = 75)
+        {
+            byte[] data = new byte[width * height * 4];
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                Color c = pixels[(height - 1 - i / width) * width + i % width];
+                data[i * 4] = B(c.r); data[i * 4 + 1] = B(c.g); data[i * 4 + 2] = B(c.b); data[i * 4 + 3] = B(c.a);
+            }
+            var ms = new MemoryStream();
+            new StbImageWriteSharp.ImageWriter().WriteJpg(data, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
+            return ms.ToArray();
+        }
+
+        public bool LoadImage(byte[] data)
+        {
+            StbImageSharp.ImageResult img;
+            try { img = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
+            catch (Exception) { return false; }
+            Init(img.Width, img.Height);
+            for (int i = 0; i < pixels.Length; i++)
+                pixels[(height - 1 - i / width) * width + i % width] = new Color(img.Data[i * 4] / 255f, img.Data[i * 4 + 1] / 255f, img.Data[i * 4 + 2] / 255f, img.Data[i * 4 + 3] / 255f);
+            return true;
+        }
+
+        static byte B(float v) { return (byte)(Math.Clamp(v, 0f, 1f) * 255 + 0.5f); }
+    }
+
+    // Keeps a cleared pixel buffer: a camera render into it is not simulated.
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active;
+        public int antiAliasing { get; set; } = 1;
+        public RenderTexture(int width, int height, int depth) { Init(width, height); }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            return new Sprite { texture = texture, rect = rect };
+        }
+    }
+}

@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine's UnityEngine.SceneManagement: scenes by name, each made by the
+// builder the host registered with Engine.RegisterScene (standing in for the scene file).
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    internal class SceneData
+    {
+        public readonly string name;
+        public readonly List<GameObject> roots = new List<GameObject>();
+        public bool loaded;
+        public SceneData(string name) { this.name = name; }
+    }
+
+    public struct Scene
+    {
+        internal SceneData d;
+        internal Scene(SceneData d) { this.d = d; }
+        public string name => d?.name;
+        public bool isLoaded => d != null && d.loaded;
+        public GameObject[] GetRootGameObjects() => d == null ? new GameObject[0] : d.roots.Where(g => g).ToArray();
+        public static bool operator ==(Scene a, Scene b) => a.d == b.d;
+        public static bool operator !=(Scene a, Scene b) => a.d != b.d;
+        public override bool Equals(object o) => o is Scene s && s.d == d;
+        public override int GetHashCode() => d == null ? 0 : d.GetHashCode();
+    }
+
+    public static class SceneManager
+    {
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded = null;
+
+        internal static void Loaded(Scene s, LoadSceneMode m) { if (sceneLoaded != null) Engine.Run(() => sceneLoaded(s, m)); }
+
+        public static int sceneCount => Engine.scenes.Count;
+        public static Scene GetSceneAt(int index) => new Scene(Engine.scenes[index]);
+        public static Scene GetSceneByName(string name) => new Scene(Engine.scenes.FirstOrDefault(s => s.name == name));
+
+        // The scene is made at once: the builder runs, then Awake/OnEnable, then sceneLoaded.
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            if (Known(sceneName)) Engine.Load(new SceneData(sceneName), mode, null);
+        }
+
+        // The scene is made at the start of the next frame.
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            if (!Known(sceneName)) return null;
+            var op = new AsyncOperation();
+            Engine.pendingLoads.Add((new SceneData(sceneName), mode, op));
+            return op;
+        }
+
+        static bool Known(string sceneName)
+        {
+            if (Engine.builders.ContainsKey(sceneName)) return true;
+            Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+            return false;
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
+
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        {
+            if (!scene.isLoaded) return null;
+            Engine.Unload(scene.d, false);
+            var op = new AsyncOperation();
+            op.isDone = true;
+            return op;
+        }
+    }
+}
