@@ -52,12 +52,21 @@ public static class Build
         return button;
     }
 
-    /// <summary>Fills every empty serialized field of a UI, object or game type with a new child named
-    /// after it; a game component that the scene already holds is pointed at instead. Each
-    /// OnXxxButtonTap handler gets a button named Xxx.</summary>
+    /// <summary>Makes a button named Xxx for each OnXxxButtonTap handler, then fills every empty
+    /// serialized field of a UI, object or game type: a field XxxButton is that button, others get a
+    /// new child named after the field; a game component that the scene already holds is pointed at
+    /// instead.</summary>
     public static T Fill<T>(T component) where T : Component
     {
         Transform root = component.transform.root;
+        var buttons = new Dictionary<string, Button>();
+        foreach (MethodInfo m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+        {
+            if (m.Name.StartsWith("On") && m.Name.EndsWith("ButtonTap") && m.Name.Length > 11 && m.GetParameters().Length == 0 && !buttons.ContainsKey(m.Name))
+            {
+                buttons[m.Name] = Button(component, m.Name.Substring(2, m.Name.Length - 11), (Action)Delegate.CreateDelegate(typeof(Action), component, m));
+            }
+        }
         for (Type type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
         {
             foreach (FieldInfo f in type.GetFields(Fields))
@@ -66,8 +75,11 @@ public static class Build
                 if (f.GetValue(component) is UnityEngine.Object o && o != null) continue;
                 string name = f.Name.StartsWith("m_") ? f.Name.Substring(2) : f.Name.TrimStart('_');
                 Type ft = f.FieldType;
-                if (ft == typeof(GameObject)) f.SetValue(component, Child(component, name));
-                else if (ft == typeof(Transform) || ft == typeof(RectTransform)) f.SetValue(component, Child(component, name).transform);
+                GameObject button = buttons.TryGetValue("On" + name + "Tap", out Button b) ? b.gameObject : null;
+                if (ft == typeof(GameObject)) f.SetValue(component, button ?? Child(component, name));
+                else if (ft == typeof(Transform)) f.SetValue(component, (button ?? Child(component, name)).transform);
+                else if (ft == typeof(RectTransform)) f.SetValue(component, (button ?? Child(component, name)).AddComponent<RectTransform>());
+                else if (button != null && typeof(Component).IsAssignableFrom(ft)) f.SetValue(component, button.GetComponent(ft) ?? button.AddComponent(ft));
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
                     Component existing = Leaf(ft) ? null : root.GetComponentInChildren(ft, true);
@@ -77,13 +89,6 @@ public static class Build
                         if (!Leaf(ft)) Fill(existing);
                     }
                     f.SetValue(component, existing);
-                }
-            }
-            foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-            {
-                if (m.Name.StartsWith("On") && m.Name.EndsWith("ButtonTap") && m.Name.Length > 11 && m.GetParameters().Length == 0 && !m.IsAbstract)
-                {
-                    Button(component, m.Name.Substring(2, m.Name.Length - 11), (Action)Delegate.CreateDelegate(typeof(Action), component, m));
                 }
             }
         }

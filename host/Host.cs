@@ -16,13 +16,14 @@ public class Host
     public readonly StringWriter output = new StringWriter();
 
     /// <summary>Starts the game: the Main scene loaded and its first frame run.</summary>
-    public Host(string dataDir, bool offline = false)
+    public Host(string dataDir, bool offline = false, string versionUrl = null)
     {
+        Scenes.versionUrl = versionUrl;
         Engine.output = output;
         Engine.Reset(dataDir);
         GameSparks.GameSparksServer.reachable = !offline;
         Scenes.Register();
-        SceneManager.LoadScene(MainController.MAIN_SCENE_NAME);
+        SS.Scene.SceneManager.LoadScene(MainController.MAIN_SCENE_NAME);
         Engine.Frame();
     }
 

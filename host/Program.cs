@@ -1,4 +1,5 @@
-// The start program: `dotnet run --project host [-- --offline] [-- --data DIR]`, one command a line.
+// The start program: `dotnet run --project host [-- --offline] [--data DIR] [--version-url URL]`,
+// one command a line.
 using System;
 using System.IO;
 
@@ -9,7 +10,8 @@ class Program
         int data = Array.IndexOf(args, "--data");
         string dir = data >= 0 && data + 1 < args.Length ? args[data + 1] : Path.Combine(Directory.GetCurrentDirectory(), "host-data");
         Directory.CreateDirectory(dir);
-        var host = new Host(dir, Array.IndexOf(args, "--offline") >= 0);
+        int url = Array.IndexOf(args, "--version-url");
+        var host = new Host(dir, Array.IndexOf(args, "--offline") >= 0, url >= 0 && url + 1 < args.Length ? args[url + 1] : null);
         Console.Write(host.Command("show"));
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -7,6 +7,9 @@ using static Build;
 
 public static partial class Scenes
 {
+    /// <summary>The host's --version-url setting: where the Main scene's VersionUpdater asks.</summary>
+    public static string versionUrl;
+
     public static void Register()
     {
         Engine.RegisterScene("Main", MainScene);
@@ -28,10 +31,6 @@ public static partial class Scenes
 
     static void MainScene()
     {
-        Camera camera = new GameObject("CameraUI").AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 568;
-        camera.transform.position = new Vector3(0, 0, -10);
         var gameSparks = new GameObject("GameSparks");
         gameSparks.AddComponent<GameSparks.Platforms.GameSparksUnity>();
         gameSparks.AddComponent<GameSparksWrapperImpl>();
@@ -39,7 +38,11 @@ public static partial class Scenes
         new GameObject("AdsWrapper").AddComponent<AdsWrapper>();
         new GameObject("FriendDownloader").AddComponent<FriendDownloader>();
         new GameObject("NotificationImpl").AddComponent<NotificationImpl>();
-        Scene<MainController>(c => c.gameObject.AddComponent<VersionUpdater>());
+        Scene<MainController>(c =>
+        {
+            VersionUpdater updater = c.gameObject.AddComponent<VersionUpdater>();
+            if (versionUrl != null) Set(updater, "m_Url", versionUrl);
+        });
     }
 
     static void Top()

@@ -46,8 +46,11 @@ namespace SS.Scene
                 Hide(popup.controller, popup.data);
             }
             s_LoadingShown = false;
-            s_Main = Load(sceneName, LoadSceneMode.Single, out _);
-            Show(s_Main, data);
+            Controller controller = Load(sceneName, LoadSceneMode.Single, out _);
+            // An unknown scene is not loaded: Unity logs it and nothing changes.
+            if (controller == null) return;
+            s_Main = controller;
+            Show(controller, data);
             RunPending();
         }
 
@@ -57,6 +60,7 @@ namespace SS.Scene
             Controller beneath = Top();
             UScene scene;
             Controller controller = Load(sceneName, LoadSceneMode.Additive, out scene);
+            if (controller == null) return;
             GameObject shield = new GameObject("Shield");
             shield.transform.SetParent(controller.transform.root, false);
             shield.transform.SetAsFirstSibling();

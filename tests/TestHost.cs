@@ -26,13 +26,13 @@ public class TestHost
     readonly Assembly[] assemblies;
     readonly object host;
 
-    public TestHost(bool offline = false, string dataDir = null)
+    public TestHost(bool offline = false, string dataDir = null, string versionUrl = null)
     {
         this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "kanji-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(this.dataDir);
         var context = new Context();
         assemblies = new[] { "Host", "Game", "Stubs" }.Select(n => context.LoadFromAssemblyName(new AssemblyName(n))).ToArray();
-        host = Activator.CreateInstance(Type("Host"), this.dataDir, offline);
+        host = Activator.CreateInstance(Type("Host"), this.dataDir, offline, versionUrl);
     }
 
     /// <summary>A type of the started game, by full name.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Firebase Cloud Messaging: a TokenReceived subscriber receives this install's
-// registration token on a later frame; no message is ever sent to this device.
+// registration token on a later frame (printed); no message is ever sent to this device.
 using System;
 using System.Linq;
 
@@ -39,6 +39,7 @@ namespace Firebase.Messaging
                 {
                     if (tokenReceived != null && tokenReceived.GetInvocationList().Contains(value))
                     {
+                        UnityEngine.Debug.Log("[Messaging] token " + token);
                         value(null, new TokenReceivedEventArgs(token));
                     }
                 });

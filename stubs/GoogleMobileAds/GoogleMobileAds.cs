@@ -10,6 +10,7 @@ namespace GoogleMobileAds.Api
     {
         public static void Initialize(string appId)
         {
+            Debug.Log("[Ads] initialized " + appId);
         }
     }
 

@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using Xunit;
+
+public class NotificationTests
+{
+    static string L(TestHost game, string key) => (string)game.Call("Localizes", "GetString", key);
+
+    [Fact]
+    public void RemindersScheduledOncePerPauseAndCancelledOnResume()
+    {
+        var game = new TestHost();
+        game.Run("wait 5", "tap Ok");
+        string[] texts = { L(game, "NOTI_1"), L(game, "NOTI_2"), L(game, "NOTI_3") };
+        string[] lines = game.Run("pause", "pause").Split('\n').Where(l => l.StartsWith("[Notification]")).ToArray();
+        double[] days = { 0.5, 1, 2, 5, 9, 14, 20, 27, 35 };
+        Assert.Equal(9, lines.Length);
+        for (int i = 0; i < 9; i++)
+        {
+            string head = "[Notification] scheduled " + (19881001 + i) + " after " + days[i] * 86400 + "s: " + L(game, "GAME_NAME") + " / ";
+            Assert.StartsWith(head, lines[i]);
+            Assert.Contains(lines[i].Substring(head.Length), texts);
+        }
+        string resumed = game.Run("resume");
+        Assert.Contains("[Notification] cleared", resumed);
+        for (int i = 0; i < 9; i++) Assert.Contains("[Notification] cancelled " + (19881001 + i) + "\n", resumed);
+        Assert.Contains("[Notification] scheduled 19881001 ", game.Run("pause"));
+    }
+
+    [Fact]
+    public void FirstStartAsksForNotificationsOnceAndOkHandsAToken()
+    {
+        var game = new TestHost();
+        string question = "Text: " + L(game, "YOU_SHOULD_ACCEPT_NOTIFICATION");
+        string first = game.Run("wait 5");
+        Assert.Contains(question, first);
+        Assert.DoesNotContain("[Messaging]", first);
+        Assert.Matches(@"\[Messaging\] token \S+", game.Run("tap Ok", "wait 1"));
+        Assert.DoesNotContain(question, game.Restart().Screen("wait 5"));
+    }
+
+    [Fact]
+    public void ModeAndFirstButtonLoggedOnTap()
+    {
+        var game = new TestHost();
+        string first = game.Run("wait 5", "tap Ok", "tap WritingTrain");
+        Assert.Contains("[Analytics] GameMode WritingMap=1", first);
+        Assert.Contains("[Analytics] FirstButton WritingMap=1", first);
+        string again = game.Restart().Run("wait 5", "tap MeaningChallenge");
+        Assert.Contains("[Analytics] GameMode MeaningChallenge=1", again);
+        Assert.DoesNotContain("FirstButton", again);
+    }
+
+    [Fact]
+    public void SdkTestScriptsShowAdsAndLogTheToken()
+    {
+        var game = new TestHost();
+        game.Run("wait 5");
+        Type go = game.Type("UnityEngine.GameObject");
+        foreach (string script in new[] { "TestAds", "TestMessenging" })
+        {
+            go.GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(Activator.CreateInstance(go, script, new Type[0]), new object[] { game.Type(script) });
+        }
+        string all = game.Run("wait 1");
+        foreach (string s in new[] { "initialized", "banner loaded", "banner shown", "interstitial loaded", "interstitial shown", "interstitial closed" })
+        {
+            Assert.Contains("[Ads] " + s, all);
+        }
+        Assert.Matches(@"Received Registration Token: token-\S+", all);
+    }
+}
