@@ -103,13 +103,22 @@ public class Host
             return new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
         }).ToArray();
         PointerTrigger trigger = SceneStack().AsEnumerable().Reverse().SelectMany(Active<PointerTrigger>).FirstOrDefault();
+        // A finger's drag: the press, then every 10 pixels along the way, each held two frames so
+        // that a physics step sees it.
         Engine.SetMouse(points[0], true);
         if (trigger != null) Engine.Run(() => trigger.onDown.Invoke());
         Engine.Frame();
-        foreach (Vector3 p in points.Skip(1))
+        Vector3 at = points[0];
+        foreach (Vector3 p in points)
         {
-            Engine.SetMouse(p, true);
-            Engine.Frame();
+            int steps = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(at, p) / 10f));
+            for (int i = 1; i <= steps; i++)
+            {
+                Engine.SetMouse(Vector3.Lerp(at, p, i / (float)steps), true);
+                Engine.Frame();
+                Engine.Frame();
+            }
+            at = p;
         }
         Engine.SetMouse(points[points.Length - 1], false);
         if (trigger != null) Engine.Run(() => trigger.onUp.Invoke());
@@ -144,8 +153,25 @@ public class Host
         return sb.ToString();
     }
 
+    // Each stroke's points as the camera of the renderer's scene (else the UI camera) shows them on
+    // screen; "(start)" marks a stroke whose start node is shown.
     static string Strokes(KanjiRenderer renderer)
     {
-        return "";
+        if (renderer.kanji == null) return "";
+        var sb = new StringBuilder();
+        Camera camera = renderer.gameObject.scene.GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<Camera>()).FirstOrDefault() ?? SS.Scene.SceneManager.CameraUI;
+        KanjiNode[] nodes = renderer.GetComponentsInChildren<KanjiNode>();
+        var strokes = (List<List<Vector3>>)Build.Get(renderer, "m_PositionBuffer");
+        for (int i = 0; i < strokes.Count; i++)
+        {
+            sb.Append("  Kanji " + renderer.kanji + " stroke " + (i + 1) + ":");
+            foreach (Vector3 p in strokes[i])
+            {
+                Vector3 s = camera.WorldToScreenPoint(p);
+                sb.Append(" " + Mathf.RoundToInt(s.x) + "," + Mathf.RoundToInt(s.y));
+            }
+            sb.AppendLine(nodes.Any(n => n.line == i && n.index == 0 && n.GetComponent<MeshRenderer>().enabled) ? " (start)" : "");
+        }
+        return sb.ToString();
     }
 }

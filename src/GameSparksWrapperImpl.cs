@@ -124,18 +124,25 @@ public class GameSparksWrapperImpl : GameSparksWrapper
                 remoteScores.Add(kv.Key, kv.Value);
                 // Fire-and-forget upload: with no callback the response is never read, so a failed
                 // upload leaves only the local merge.
-                UpdateScore(mode, kv.Key, kv.Value, null);
+                UploadScore(type, mode, kv.Key, kv.Value);
             }
             else if(remoteScores[kv.Key] < kv.Value)
             {
                 // Update from local to remote
                 remoteScores[kv.Key] = kv.Value;
-                UpdateScore(mode, kv.Key, kv.Value, null);
+                UploadScore(type, mode, kv.Key, kv.Value);
             } 
         } 
 
         // Replaces the caller's dictionary with the merged one; the old local instance is dropped.
         stageScores = remoteScores;   
+    }
+
+    // A stage of the last-score table goes up as a last score, one of the score table as a best score.
+    private static void UploadScore(string type, string mode, string path, int score)
+    {
+        var levelUnit = path.Split('.');
+        UpdateScore(type == "last_score" ? "UPDATE_LAST_SCORE" : "UPDATE_SCORE", mode, int.Parse(levelUnit[0]), int.Parse(levelUnit[1]), score);
     }
 
     private static void OverwriteWritingScore(GSData data)

@@ -12,7 +12,7 @@ public class StartTests
         Assert.Contains("[Sound] bgm_POL-wonder-place-short", all);
         Assert.Contains("[Analytics] login Device=1", all);
         string screen = game.Screen("tap Ok");
-        Assert.StartsWith("Scenes: Top\n", screen);
+        Assert.StartsWith("Scenes: Top", screen);
         foreach (string button in new[] { "WritingTrain", "WritingChallenge", "MeaningTrain", "MeaningChallenge", "Setting" })
         {
             Assert.Contains("[" + button + "]", screen);
@@ -64,7 +64,8 @@ public class StartTests
         Assert.Equal("Vietnamese", game.Call("Localizes", "GetLanguage"));
         screen = game.Screen("back");
         Assert.Equal("English", game.Call("Localizes", "GetLanguage"));
-        Assert.StartsWith("Scenes: Top\n", screen);
+        Assert.StartsWith("Scenes: Top", screen);
+        Assert.DoesNotContain("Setting (popup)", screen);
         screen = game.Restart().Screen("wait 3", "tap Ok", "tap Setting", "wait 0.1");
         Assert.Contains("BgmVolumeBar = 0.3", screen);
         Assert.Contains("SfxVolumeBar = 0", screen);

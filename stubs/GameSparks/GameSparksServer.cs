@@ -1,6 +1,6 @@
 // Stand-in for the game server (GameSparks cloud and its Cloud Code events), in process: players
 // live in memory; each request is answered on a later frame from the state earlier requests left.
-// Settings: reachable (false: nothing answers), deviceId, clockShift. AddPlayer registers another
+// Settings: reachable (false: requests time out), deviceId, clockShift. AddPlayer registers another
 // player (a test's friend). A Facebook access token is "token-<fbUserId>|<fbName>".
 using System;
 using System.Collections.Generic;
@@ -73,11 +73,9 @@ namespace GameSparks
 
         internal static void Send(GSData request, Action<GSData> answer)
         {
-            if (reachable)
-            {
-                var sent = new GSData(new Dictionary<string, object>(request.BaseData));
-                SdkLater.Run(() => answer(GSData.Parse(JsonMapper.ToJson(Answer(sent)))));
-            }
+            // Without a network the request times out with an error.
+            var sent = new GSData(new Dictionary<string, object>(request.BaseData));
+            SdkLater.Run(() => answer(GSData.Parse(JsonMapper.ToJson(reachable ? Answer(sent) : Error("error", "timeout")))));
         }
 
         static DateTime Now { get { return DateTime.UtcNow + clockShift; } }

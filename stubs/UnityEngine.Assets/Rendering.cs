@@ -57,13 +57,17 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
     }
 
-    // A clip plays for a nominal length (scaled time), then the animation stops by itself.
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+
+    // A clip plays for a nominal length (scaled time), then the animation stops by itself; a looping
+    // one plays until stopped.
     public class Animation : Behaviour
     {
         private const float clipLength = 1f;
         private float m_End = -1f;
+        public WrapMode wrapMode;
 
-        public bool isPlaying { get { return Time.time < m_End; } }
+        public bool isPlaying { get { return wrapMode == WrapMode.Loop ? m_End >= 0 : Time.time < m_End; } }
 
         public bool Play()
         {
