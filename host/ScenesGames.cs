@@ -60,7 +60,7 @@ public static partial class Scenes
         pointer.onUp.AddListener(painter.OnReleased);
         GameObject sphere = ((Transform)Get(writer, "m_Sphere")).gameObject;
         sphere.AddComponent<KanjiSphere>();
-        sphere.AddComponent<SphereCollider>().radius = 10;
+        Trigger(sphere, 10);
         KanjiPrefabs((KanjiRenderer)Get(writer, "m_KanjiRenderer"));
     }
 
@@ -82,12 +82,17 @@ public static partial class Scenes
         line.AddComponent<LineRenderer>();
         node.AddComponent<KanjiNode>();
         node.AddComponent<MeshRenderer>().enabled = false;
-        var collider = node.AddComponent<SphereCollider>();
-        collider.isTrigger = true;
-        collider.radius = 25;
+        Trigger(node, 25);
         line.transform.SetParent(holder.transform, false);
         node.transform.SetParent(holder.transform, false);
         ((Component)Get(r, "m_PaintBrush")).gameObject.SetActive(false);
+    }
+
+    static void Trigger(GameObject go, float radius)
+    {
+        var collider = go.AddComponent<SphereCollider>();
+        collider.isTrigger = true;
+        collider.radius = radius;
     }
 
     static void GameMean(GameMeanController c)

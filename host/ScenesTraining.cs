@@ -56,9 +56,7 @@ public static partial class Scenes
         });
     }
 
-    // The card (front: kanji and meaning; back: readings, meaning, examples) and the writing area:
-    // the painter under the pointer triggers, the camera that sees the kanji and the sphere that
-    // follows the pointer through the stroke nodes.
+    // The card (front: kanji and meaning; back: readings, meaning, examples) and the writing area.
     static void Learn()
     {
         Scene<LearnController>(c =>
@@ -82,44 +80,10 @@ public static partial class Scenes
             Set(card, "m_KanjiHiraganas", rows.Select(r => r[1]).ToArray());
             Set(card, "m_KanjiMeanings", rows.Select(r => r[2]).ToArray());
 
-            // Prefabs: active objects under an inactive holder, so their clones are active.
-            GameObject prefabs = Child(c, "Prefabs");
-            prefabs.SetActive(false);
-            var line = (GameObject)Get(renderer, "m_LinePrefab");
-            line.transform.SetParent(prefabs.transform, false);
-            line.AddComponent<LineRenderer>();
-            var node = (GameObject)Get(renderer, "m_NodePrefab");
-            node.transform.SetParent(prefabs.transform, false);
-            node.AddComponent<KanjiNode>();
-            node.AddComponent<MeshRenderer>().enabled = false;
-            Trigger(node, 20);
-
-            var writer = (WriteController)Get(c, "m_Writer");
-            var painter = (Painter)Get(writer, "m_Painter");
-            var camera = (Camera)Get(writer, "m_Camera2D");
-            camera.orthographic = true;
-            camera.orthographicSize = 568;
-            camera.transform.position = new Vector3(0, 0, -10);
-            Object.Destroy(((Camera)Get(painter, "m_Camera2D")).gameObject);
-            Set(painter, "m_Camera2D", camera);
-            var brush = new Texture2D(15, 15);
-            brush.SetPixels(Enumerable.Range(0, 225).Select(i => (i % 15 - 7) * (i % 15 - 7) + (i / 15 - 7) * (i / 15 - 7) <= 49 ? Color.white : Color.clear).ToArray());
-            Set(painter, "m_MaskShape", brush);
-            var pointer = painter.gameObject.AddComponent<PointerTrigger>();
-            pointer.onDown.AddListener(painter.OnPressed);
-            pointer.onUp.AddListener(painter.OnReleased);
-            var sphere = (Transform)Get(writer, "m_Sphere");
-            sphere.gameObject.AddComponent<KanjiSphere>();
-            Trigger(sphere.gameObject, 10);
+            // The writer's kanji renderer is the card's.
+            WritingArea((WriteController)Get(c, "m_Writer"));
 
             ((Button)Get(c, "m_ClearButton")).gameObject.AddComponent<CanvasGroup>();
         });
-    }
-
-    static void Trigger(GameObject go, float radius)
-    {
-        var collider = go.AddComponent<SphereCollider>();
-        collider.isTrigger = true;
-        collider.radius = radius;
     }
 }
