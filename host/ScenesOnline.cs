@@ -13,13 +13,14 @@ public static partial class Scenes
         Engine.RegisterScene("DailyLogin", DailyLogin);
     }
 
-    // Medals for ranks 1, 2, 3 and any other rank, each labelled so that the screen shows it.
+    // Medals for ranks 1, 2, 3 and any other rank, hidden until a rank is known; labelled for the screen.
     static GameObject[] Medals(Component parent)
     {
         return new[] { "gold", "silver", "bronze", "ribbon" }.Select(n =>
         {
             TextMeshProUGUI t = Add<TextMeshProUGUI>(parent, "Medal");
             t.text = n;
+            t.gameObject.SetActive(false);
             return t.gameObject;
         }).ToArray();
     }
