@@ -41,7 +41,8 @@ public class Host
             case "pause": Engine.SetPaused(true); Engine.Frame(); break;
             case "resume": Engine.SetPaused(false); Engine.Frame(); break;
             case "draw": Draw(arg); break;
-            case "popup": SS.Scene.SceneManager.Popup(arg); Engine.Frame(); break;
+            // No script opens the Screenshot popup without a capture: it opens through the capture.
+            case "popup": Engine.Run(() => { if (arg == "Screenshot") BaseScreenshotController.Capture(AdsWrapper.instance); else SS.Scene.SceneManager.Popup(arg); }); Engine.Frame(); break;
             case "show": case "quit": break;
             default: Debug.Log("Unknown command: " + line); break;
         }

@@ -12,7 +12,7 @@ namespace GameSparks
         {
             { "LikeFanPage", 5 }, { "Rate5Stars", 10 }, { "Share", 5 }, { "SubscribeYoutube", 5 }, { "ConnectFacebook", 10 }
         };
-        public static Dictionary<string, int> goodPrices = new Dictionary<string, int> { { "RemoveAdsPermanently", 50 } };
+        public static Dictionary<string, int> goodPrices = new Dictionary<string, int> { { "RemoveAdsPermanently", 20 } };
         public static Dictionary<string, List<object>> metaCollections = new Dictionary<string, List<object>>
         {
             { "football_trigger", new List<object> { new Dictionary<string, object> { { "football_mode", false } } } }
