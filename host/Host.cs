@@ -73,10 +73,16 @@ public class Host
         return scene.GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<T>(false));
     }
 
-    /// <summary>The active component of that type named so, top-most scene first.</summary>
+    /// <summary>The active component of that type named so, top-most scene first; a popup's shield
+    /// keeps the finger from the scenes beneath it.</summary>
     public static T Find<T>(string name) where T : Component
     {
-        return SceneStack().AsEnumerable().Reverse().SelectMany(Active<T>).FirstOrDefault(c => c.name == name);
+        foreach (Scene scene in SceneStack().AsEnumerable().Reverse())
+        {
+            T found = Active<T>(scene).FirstOrDefault(c => c.name == name);
+            if (found != null || Active<Image>(scene).Any(i => i.name == "Shield")) return found;
+        }
+        return null;
     }
 
     void Tap(string name)

@@ -19,9 +19,7 @@ public class GamesTests
 
     static TestHost Start()
     {
-        var game = new TestHost();
-        game.Run("wait 3");
-        return game;
+        return new TestHost().AtTop();
     }
 
     // Traces each stroke shown through its points (held a few frames each, as a finger would), then

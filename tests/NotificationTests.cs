@@ -6,11 +6,18 @@ public class NotificationTests
 {
     static string L(TestHost game, string key) => (string)game.Call("Localizes", "GetString", key);
 
+    // Traces the stroke whose start node shows (the only one in Learn), as the screen gives its points.
+    static string Trace(string screen)
+    {
+        string line = screen.Split('\n').Last(l => l.StartsWith("  Kanji ") && (l.EndsWith(" (start)") || !screen.Contains("(start)")));
+        return "draw " + line.Substring(line.IndexOf(':') + 2).Replace(" (start)", "");
+    }
+
     [Fact]
     public void RemindersScheduledOncePerPauseAndCancelledOnResume()
     {
         var game = new TestHost();
-        game.Run("wait 5", "tap Ok");
+        game.Run("wait 5");
         string[] texts = { L(game, "NOTI_1"), L(game, "NOTI_2"), L(game, "NOTI_3") };
         string[] lines = game.Run("pause", "pause").Split('\n').Where(l => l.StartsWith("[Notification]")).ToArray();
         double[] days = { 0.5, 1, 2, 5, 9, 14, 20, 27, 35 };
@@ -35,7 +42,8 @@ public class NotificationTests
         string first = game.Run("wait 5");
         Assert.Contains(question, first);
         Assert.DoesNotContain("[Messaging]", first);
-        Assert.Matches(@"\[Messaging\] token \S+", game.Run("tap Ok", "wait 1"));
+        Assert.Matches(@"\[Messaging\] token \S+", game.Run("back", "tap Ok", "wait 1"));
+        Assert.DoesNotContain(question, game.Screen());
         Assert.DoesNotContain(question, game.Restart().Screen("wait 5"));
     }
 
@@ -43,12 +51,40 @@ public class NotificationTests
     public void ModeAndFirstButtonLoggedOnTap()
     {
         var game = new TestHost();
-        string first = game.Run("wait 5", "tap Ok", "tap WritingTrain");
+        string first = game.Run("wait 5", "back", "tap Ok", "tap WritingTrain");
         Assert.Contains("[Analytics] GameMode WritingMap=1", first);
         Assert.Contains("[Analytics] FirstButton WritingMap=1", first);
-        string again = game.Restart().Run("wait 5", "tap MeaningChallenge");
+        string again = game.Restart().AtTop().Run("tap MeaningChallenge");
         Assert.Contains("[Analytics] GameMode MeaningChallenge=1", again);
         Assert.DoesNotContain("FirstButton", again);
+    }
+
+    [Fact]
+    public void WritingGameLogsTheFirstStrokeOnceAndEachMissedKanji()
+    {
+        var game = new TestHost();
+        string screen = game.Screen("wait 5", "back", "tap Ok", "tap WritingChallenge", "wait 2");
+        string kanji = screen.Substring(screen.IndexOf("  Kanji ") + 8, 1);
+        Assert.Contains("[Analytics] FirstStrokeDone Play=1", game.Run(Trace(screen)));
+        string rest = "";
+        while ((screen = game.Screen()).Contains(" (start)") && screen.Contains("Kanji " + kanji)) rest += game.Run(Trace(screen));
+        Assert.DoesNotContain("FirstStrokeDone", rest);
+        Assert.DoesNotContain("WrongKanji", rest);
+        screen = game.Screen("wait 2");
+        kanji = screen.Substring(screen.IndexOf("  Kanji ") + 8, 1);
+        object data = ((Array)game.Get("Kanjis", "rawData")).Cast<object>().First(d => (string)d.GetType().GetField("kanji").GetValue(d) == kanji);
+        Assert.Contains("[Analytics] WrongKanji " + data.GetType().GetField("index").GetValue(data) + "=1", game.Run("wait 10"));
+    }
+
+    [Fact]
+    public void LearnLogsTheFirstStrokeOncePerInstall()
+    {
+        string[] learn = { "tap WritingTrain", "wait 1", "tap Stage1", "tap Learn", "wait 2" };
+        var game = new TestHost();
+        game.Run("wait 5", "back", "tap Ok");
+        Assert.Contains("[Analytics] FirstStrokeDone Learn=1", game.Run(Trace(game.Screen(learn))));
+        game = game.Restart().AtTop();
+        Assert.DoesNotContain("FirstStrokeDone", game.Run(Trace(game.Screen(learn))));
     }
 
     [Fact]

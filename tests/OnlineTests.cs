@@ -142,7 +142,7 @@ public class OnlineTests
     public void MapShowsMyAvatarOnMyLastStageAndFriendsOnTheirs()
     {
         var game = WithSave("{\"writingScores\":{\"5.1\":4,\"5.2\":3}}");
-        game.Run("wait 5", "back");
+        game.AtTop();
         Player(game, "20002", "Ann").Set("last_score.writing.4.4", 7L);
         Player(game, "20003", "Bob").Set("last_score.writing.5.2", 9L);
         Player(game, "20004", "Cy").Set("last_score.writing.5.1", 2L);

@@ -11,7 +11,7 @@ public class StartTests
         string all = game.Run("wait 5");
         Assert.Contains("[Sound] bgm_POL-wonder-place-short", all);
         Assert.Contains("[Analytics] login Device=1", all);
-        string screen = game.Screen("tap Ok");
+        string screen = game.Screen("back");
         Assert.StartsWith("Scenes: Top", screen);
         foreach (string button in new[] { "WritingTrain", "WritingChallenge", "MeaningTrain", "MeaningChallenge", "Setting" })
         {
@@ -54,7 +54,7 @@ public class StartTests
     public void SettingChangesVolumesAndLanguageAndKeepsThem()
     {
         var game = new TestHost();
-        string screen = game.Screen("wait 3", "tap Ok", "tap Setting", "wait 0.1");
+        string screen = game.AtTop().Screen("tap Setting", "wait 0.1");
         Assert.Contains("BgmVolumeBar = 1", screen);
         Assert.Contains("[x] Vietnamese", screen);
         game.Run("slide BgmVolumeBar 0.3", "slide SfxVolumeBar 0");
@@ -66,7 +66,7 @@ public class StartTests
         Assert.Equal("English", game.Call("Localizes", "GetLanguage"));
         Assert.StartsWith("Scenes: Top", screen);
         Assert.DoesNotContain("Setting (popup)", screen);
-        screen = game.Restart().Screen("wait 3", "tap Ok", "tap Setting", "wait 0.1");
+        screen = game.Restart().AtTop().Screen("tap Setting", "wait 0.1");
         Assert.Contains("BgmVolumeBar = 0.3", screen);
         Assert.Contains("SfxVolumeBar = 0", screen);
         // The game sets Vietnamese at every start.
@@ -77,8 +77,7 @@ public class StartTests
     public void FirstModeButtonIsLoggedOnce()
     {
         var game = new TestHost();
-        game.Run("wait 3", "tap Ok");
-        string all = game.Run("tap MeaningTrain", "back", "tap WritingTrain");
+        string all = game.AtTop().Run("tap MeaningTrain", "back", "tap WritingTrain");
         Assert.Single(Regex.Matches(all, "FirstButton"));
         Assert.Contains("MeaningMap", Regex.Match(all, ".*FirstButton.*").Value);
     }

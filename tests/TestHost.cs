@@ -71,6 +71,14 @@ public class TestHost
         return (string)Call("Host", "Screen");
     }
 
+    /// <summary>Waits out the start and closes the popups over Top as a user would (back).</summary>
+    public TestHost AtTop()
+    {
+        Run("wait 5");
+        for (int i = 0; i < 5 && !Screen().StartsWith("Scenes: Top\n"); i++) Run("back");
+        return this;
+    }
+
     /// <summary>Starts again in the same data folder, as after closing the app.</summary>
     public TestHost Restart(bool offline = false)
     {

@@ -4,15 +4,13 @@ using Xunit;
 
 public class TrainingTests
 {
-    // A player whose writing score of 2/5 on unit 1 (N5) earns one star; at Top (popups may be open).
+    // A player whose writing score of 2/5 on unit 1 (N5) earns one star; at Top.
     static TestHost Player()
     {
         string dir = Path.Combine(Path.GetTempPath(), "kanji-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, "UserData.json"), "{\"writingScores\":{\"5.1\":2}}");
-        var game = new TestHost(dataDir: dir);
-        game.Run("wait 3");
-        return game;
+        return new TestHost(dataDir: dir).AtTop();
     }
 
     static string Text(TestHost game, string key)
