@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,6 +50,17 @@ public static class Build
     {
         Button button = Child(parent, name).AddComponent<Button>();
         button.onClick.AddListener(() => onClick());
+        button.gameObject.AddComponent<SoundButton>();
+        // Its caption: the string whose key is the name in capitals (WritingTrain: WRITING_TRAIN).
+        string id = Regex.Replace(name, "(?<=[a-z])(?=[A-Z])", "_").ToUpperInvariant();
+        if (Localizes.GetString(id) != id)
+        {
+            GameObject label = Child(button, "Label");
+            label.SetActive(false);
+            label.AddComponent<TextMeshProUGUI>();
+            Set(label.AddComponent<LocalizedTMproText>(), "id", id);
+            label.SetActive(true);
+        }
         return button;
     }
 

@@ -59,7 +59,7 @@ public class TrainingTests
         var game = Player();
         string mode = game.Screen("tap WritingTrain", "wait 1", "tap Stage4");
         Assert.Contains("Scenes: Map > Mode (popup)", mode);
-        Assert.Contains("--- Mode\n  [Learn]\n  [Play]\n", mode);
+        Assert.Matches("--- Mode\n  \\[Learn\\]\n.*\n  \\[Play\\]\n", mode);
         string learn = game.Screen("tap Learn");
         Assert.StartsWith("Scenes: Learn", learn);
         Assert.Contains("Kanji 力 stroke 1: 230,613 395,613 386,478 356,454\n  Kanji 力 stroke 2: 314,688 305,568 215,454\n  MeaningFront: LỰC\n", learn);

@@ -1,5 +1,5 @@
 // Stand-in for the game server's fixed data (set up in the GameSparks portal): daily-login gems,
-// achievement gem awards, virtual good prices (in gems) and meta collections (lists of documents).
+// achievement gem awards, virtual good prices (in gems), meta collections (lists of documents), downloadables.
 using System.Collections.Generic;
 
 namespace GameSparks
@@ -17,6 +17,8 @@ namespace GameSparks
         {
             { "football_trigger", new List<object> { new Dictionary<string, object> { { "football_mode", false } } } }
         };
+        // Downloadables uploaded to the portal: short code -> the URL the server hands out (none in this game).
+        public static Dictionary<string, string> downloadables = new Dictionary<string, string>();
         // Gems in the watch-an-ad box (OPEN_WATCH_BOX_2).
         public static int box2Gems = 1;
     }

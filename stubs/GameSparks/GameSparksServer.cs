@@ -136,6 +136,9 @@ namespace GameSparks
                         entries[c] = Board(me, c, r.GetBoolean("social") == true).FirstOrDefault(e => (string)e["userId"] == me.id) ?? D();
                     }
                     return entries;
+                case ".GetDownloadableRequest":
+                    string url = GameSparksCatalogue.downloadables.GetValueOrDefault(r.GetString("shortCode") ?? "");
+                    return url == null ? Error("shortCode", "INVALID") : D("shortCode", r.GetString("shortCode"), "url", url);
                 case ".LogEventRequest":
                     object data = Event(me, r);
                     return data is Dictionary<string, object> e && e.ContainsKey("error") ? e : D("scriptData", D("data", data));
@@ -195,7 +198,8 @@ namespace GameSparks
                 case "UPDATE_SCORE":
                 case "UPDATE_LAST_SCORE":
                     string table = key == "UPDATE_SCORE" ? "score" : "last_score";
-                    return me.Max(string.Join(".", table, s("TYPE"), n("LEVEL"), n("UNIT")), n("SCORE"));
+                    // The wrapper's own UpdateScore sends STAGE and no TYPE: only the parts sent make the path.
+                    return me.Max(string.Join(".", new object[] { table, r.GetString("TYPE"), n("LEVEL"), n("UNIT"), r.GetLong("STAGE") }.Where(x => x != null)), n("SCORE"));
                 case "UPDATE_SCORE_CHALLENGE": return me.Max(s("PATH"), n("SCORE"));
                 case "SUBMIT_SCORE":
                     foreach (string k in r.BaseData.Keys.Where(k => k.StartsWith("SCORE_"))) me.board[k] = n(k);

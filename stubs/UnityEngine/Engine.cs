@@ -108,8 +108,20 @@ namespace UnityEngine
             for (int i = 0, n = (int)Math.Round(seconds * 60); i < n; i++) Frame();
         }
 
+        // What a command between frames destroyed goes at the end of that command's frame, before this one.
+        static void DestroyDue()
+        {
+            for (int guard = 0; guard < 10 && destroyQueue.Exists(d => d.t <= time); guard++)
+            {
+                var due = destroyQueue.Where(d => d.t <= time).ToList();
+                destroyQueue.RemoveAll(d => d.t <= time);
+                foreach (var d in due) DestroyNow(d.obj);
+            }
+        }
+
         public static void Frame()
         {
+            DestroyDue();
             frameCount++;
             unscaledTime += FrameTime;
             time += FrameTime * timeScale;
@@ -133,12 +145,7 @@ namespace UnityEngine
             if (onUpdate != null) foreach (Action a in onUpdate.GetInvocationList()) Run(a);
             Each("LateUpdate");
             RunCoroutines(true);
-            for (int guard = 0; guard < 10 && destroyQueue.Exists(d => d.t <= time); guard++)
-            {
-                var due = destroyQueue.Where(d => d.t <= time).ToList();
-                destroyQueue.RemoveAll(d => d.t <= time);
-                foreach (var d in due) DestroyNow(d.obj);
-            }
+            DestroyDue();
             behaviours.RemoveAll(b => b.destroyed);
             physics.RemoveAll(c => c.destroyed);
             coroutines.RemoveAll(c => c.done);

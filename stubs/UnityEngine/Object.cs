@@ -43,7 +43,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f)
         {
-            if (obj) Engine.destroyQueue.Add((obj, Time.time + t));
+            if (obj) Engine.destroyQueue.Add((obj, Engine.time + t));
         }
 
         public static void DontDestroyOnLoad(Object target)
