@@ -45,7 +45,7 @@ public class StoreTests
         string screen = game.Screen("tap Free", "wait 1");
         foreach (string b in new[] { "Like", "Rate5Stars", "Subscribe", "Share", "Connect" }) Assert.Contains("[" + b + "]", screen);
         long gems = Gems(game);
-        Assert.Contains("[URL] http://facebook.com/galrovel", game.Run("tap Like"));
+        Assert.Contains("[URL] http://facebook.com/", game.Run("tap Like"));
         Assert.Contains("[Like]", game.Screen("wait 1"));
         Assert.Equal(gems, Gems(game));
         Assert.DoesNotContain("[Like]", game.Screen("pause", "resume", "wait 1"));

@@ -40,11 +40,9 @@ namespace UnityEngine
         [SerializeField] private Vector3[] m_Positions = new Vector3[0];
         [SerializeField] private Color m_StartColor = Color.white;
         [SerializeField] private Color m_EndColor = Color.white;
-        [SerializeField] private bool m_UseWorldSpace = true;
 
         public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
         public Color endColor { get { return m_EndColor; } set { m_EndColor = value; } }
-        public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
 
         public int positionCount
         {
@@ -53,7 +51,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
     }
 

@@ -26,7 +26,6 @@ namespace UnityEngine
         internal static SceneData ddol = new SceneData("DontDestroyOnLoad");
         internal static SceneData activeScene, buildScene;
         internal static int building;
-        internal static List<(SceneData sd, LoadSceneMode mode, AsyncOperation op)> pendingLoads = new List<(SceneData, LoadSceneMode, AsyncOperation)>();
         internal static Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -46,7 +45,7 @@ namespace UnityEngine
         {
             foreach (var s in scenes.Append(ddol)) foreach (var r in s.roots) Kill(r, false);
             behaviours.Clear(); physics.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-            scenes.Clear(); pendingLoads.Clear(); pendingStart.Clear();
+            scenes.Clear(); pendingStart.Clear();
             ddol = new SceneData("DontDestroyOnLoad");
             activeScene = buildScene = null;
             building = 0;
@@ -129,7 +128,6 @@ namespace UnityEngine
             pressLatch = releaseLatch = false;
             keysDown = keysPending; keysPending = new HashSet<KeyCode>();
 
-            ProcessLoads();
             RunStarts();
             while (fixedTime + fixedDeltaTime <= time + 1e-9)
             {
@@ -342,14 +340,7 @@ namespace UnityEngine
             return activeScene;
         }
 
-        static void ProcessLoads()
-        {
-            var loads = pendingLoads.ToArray();
-            pendingLoads.Clear();
-            foreach (var (sd, mode, op) in loads) Load(sd, mode, op);
-        }
-
-        internal static void Load(SceneData sd, LoadSceneMode mode, AsyncOperation op)
+        internal static void Load(SceneData sd, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single) foreach (var s in scenes.ToArray()) Unload(s, true);
             scenes.Add(sd);
@@ -362,7 +353,6 @@ namespace UnityEngine
             sd.loaded = true;
             if (mode == LoadSceneMode.Single || activeScene == null) activeScene = sd;
             foreach (var s in scenes.Append(ddol).ToArray()) foreach (var r in s.roots.ToArray()) Sync(r);
-            if (op != null) op.isDone = true;
             SceneManager.Loaded(new Scene(sd), mode);
         }
 

@@ -10,8 +10,6 @@ namespace UnityEngine
         public bool useGravity = true, isKinematic;
         Vector3 m_Velocity, m_AngularVelocity, m_Force, m_Torque;
 
-        public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public Vector3 angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 

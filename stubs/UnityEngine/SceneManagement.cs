@@ -43,31 +43,13 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount => Engine.scenes.Count;
         public static Scene GetSceneAt(int index) => new Scene(Engine.scenes[index]);
-        public static Scene GetSceneByName(string name) => new Scene(Engine.scenes.FirstOrDefault(s => s.name == name));
 
         // The scene is made at once: the builder runs, then Awake/OnEnable, then sceneLoaded.
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            if (Known(sceneName)) Engine.Load(new SceneData(sceneName), mode, null);
+            if (Engine.builders.ContainsKey(sceneName)) Engine.Load(new SceneData(sceneName), mode);
+            else Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
         }
-
-        // The scene is made at the start of the next frame.
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            if (!Known(sceneName)) return null;
-            var op = new AsyncOperation();
-            Engine.pendingLoads.Add((new SceneData(sceneName), mode, op));
-            return op;
-        }
-
-        static bool Known(string sceneName)
-        {
-            if (Engine.builders.ContainsKey(sceneName)) return true;
-            Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
-            return false;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
