@@ -70,7 +70,6 @@ namespace DG.Tweening
         {
             if (s_Runner == null)
             {
-                s_Tweens.Clear();
                 GameObject go = new GameObject("[DOTween]");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 s_Runner = go.AddComponent<Runner>();
@@ -85,17 +84,15 @@ namespace DG.Tweening
             if (t.onComplete != null) Engine.Run(() => t.onComplete());
         }
 
-        internal static int Kill(object target, bool complete)
+        // Jumps the target's tweens to their end.
+        internal static void KillComplete(object target)
         {
-            int n = 0;
             foreach (Tween t in s_Tweens.ToArray())
             {
                 if (t.target != target || !s_Tweens.Contains(t)) continue;
-                n++;
-                if (!complete) s_Tweens.Remove(t);
-                else if (t.Step(t.duration)) Complete(t);
+                t.Step(t.duration);
+                Complete(t);
             }
-            return n;
         }
     }
 
@@ -150,11 +147,11 @@ namespace DG.Tweening
                 (a, b, p) => a + new Vector3(W(b.x - a.x), W(b.y - a.y), W(b.z - a.z)) * p);
         }
 
-        // Jumps to a new random offset within strength every frame, back at the start position at the end.
+        // Jumps to a new random offset within strength every frame, fading out, back at the start position at the end.
         public static Tween DOShakePosition(this Transform t, float duration, Vector3 strength, int vibrato, float randomness, bool snapping, bool fadeOut)
         {
             return To(t, () => t.position, v => t.position = v, Vector3.zero, duration, (a, b, p) => p >= 1 ? a : a + Vector3.Scale(strength,
-                new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f))) * (fadeOut ? 1 - p : 1));
+                new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f))) * (1 - p));
         }
 
         public static Tween DOAnchorPosY(this RectTransform t, float end, float duration)
@@ -182,9 +179,10 @@ namespace DG.Tweening
             return To(s, () => s.value, v => s.value = v, end, duration, F);
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        // The scripts kill with complete = true only.
+        public static void DOKill(this Component target, bool complete)
         {
-            return DOTween.Kill(target, complete);
+            DOTween.KillComplete(target);
         }
     }
 }

@@ -8,15 +8,9 @@ namespace UnityEngine.UI.Extensions
     public class HorizontalScrollSnap : MonoBehaviour
     {
         public RectTransform _screensContainer;
-        public int StartingScreen;
         public UnityEvent<int> OnSelectionPageChangedEvent { get; } = new UnityEvent<int>();
 
         public int CurrentPage { get; private set; }
-
-        void Awake()
-        {
-            CurrentPage = StartingScreen;
-        }
 
         void Start()
         {

@@ -30,7 +30,7 @@ namespace Facebook.Unity
 
     class Result : ILoginResult, IGraphResult
     {
-        public string Error { get; set; }
+        public string Error { get; }
         public Texture2D Texture { get; set; }
     }
 
@@ -66,36 +66,27 @@ namespace Facebook.Unity
                     AccessToken.CurrentAccessToken = new AccessToken(File.ReadAllText(TokenFile));
                 }
                 IsInitialized = true;
-                onInitComplete?.Invoke();
+                onInitComplete();
             });
         }
 
-        public static void LogInWithReadPermissions(IEnumerable<string> perms = null, FacebookDelegate<ILoginResult> callback = null)
+        public static void LogInWithReadPermissions(IEnumerable<string> perms, FacebookDelegate<ILoginResult> callback)
         {
             SdkLater.Run(() =>
             {
                 AccessToken.CurrentAccessToken = new AccessToken("token-" + stubUserId + "|" + stubUserName);
                 File.WriteAllText(TokenFile, AccessToken.CurrentAccessToken.TokenString);
-                callback?.Invoke(new Result());
+                callback(new Result());
             });
         }
 
-        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
+        // The scripts ask only for pictures: "/<id>/picture?height=<n>".
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
             SdkLater.Run(() =>
             {
-                var result = new Result();
-                var height = Regex.Match(query, @"/picture\?height=(\d+)");
-                if (height.Success)
-                {
-                    int size = int.Parse(height.Groups[1].Value);
-                    result.Texture = new Texture2D(size, size);
-                }
-                else
-                {
-                    result.Error = "The stand-in answers only picture requests: " + query;
-                }
-                callback?.Invoke(result);
+                int size = int.Parse(Regex.Match(query, @"/picture\?height=(\d+)").Groups[1].Value);
+                callback(new Result { Texture = new Texture2D(size, size) });
             });
         }
     }

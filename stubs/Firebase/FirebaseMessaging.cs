@@ -1,7 +1,6 @@
 // Stand-in for Firebase Cloud Messaging: a TokenReceived subscriber receives this install's
 // registration token on a later frame (printed); no message is ever sent to this device.
 using System;
-using System.Linq;
 
 namespace Firebase.Messaging
 {
@@ -28,23 +27,19 @@ namespace Firebase.Messaging
     public static class FirebaseMessaging
     {
         static readonly string token = "token-" + Guid.NewGuid();
-        static EventHandler<TokenReceivedEventArgs> tokenReceived;
 
+        // No script unsubscribes.
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived
         {
             add
             {
-                tokenReceived += value;
                 SdkLater.Run(() =>
                 {
-                    if (tokenReceived != null && tokenReceived.GetInvocationList().Contains(value))
-                    {
-                        UnityEngine.Debug.Log("[Messaging] token " + token);
-                        value(null, new TokenReceivedEventArgs(token));
-                    }
+                    UnityEngine.Debug.Log("[Messaging] token " + token);
+                    value(null, new TokenReceivedEventArgs(token));
                 });
             }
-            remove { tokenReceived -= value; }
+            remove { }
         }
 
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived

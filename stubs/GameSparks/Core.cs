@@ -90,7 +90,7 @@ namespace GameSparks.Core
 
         public void Send(Action<R> callback)
         {
-            GameSparksServer.Send(request, d => callback?.Invoke(new R { BaseData = d }));
+            GameSparksServer.Send(request, d => callback(new R { BaseData = d }));
         }
     }
 }

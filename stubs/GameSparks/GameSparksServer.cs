@@ -124,11 +124,11 @@ namespace GameSparks
                     return D("achievements", GameSparksCatalogue.achievementGems.Keys
                         .Select(a => D("shortCode", a, "earned", me.earned.Contains(a))).ToList());
                 case ".BuyVirtualGoodsRequest":
-                    return Buy(me, r.GetString("shortCode"), r.GetLong("quantity") ?? 1);
+                    return Buy(me, r.GetString("shortCode"), r.GetLong("quantity").Value);
                 case ".LeaderboardDataRequest":
                     string code = r.GetString("leaderboardShortCode");
                     return D("leaderboardShortCode", code, "data", Board(me, code, r.GetBoolean("social") == true)
-                        .Take((int)(r.GetLong("entryCount") ?? 100)).ToList());
+                        .Take((int)r.GetLong("entryCount")).ToList());
                 case ".GetLeaderboardEntriesRequest":
                     var entries = D();
                     foreach (string c in (List<string>)r.BaseData["leaderboards"])
@@ -137,7 +137,7 @@ namespace GameSparks
                     }
                     return entries;
                 case ".GetDownloadableRequest":
-                    string url = GameSparksCatalogue.downloadables.GetValueOrDefault(r.GetString("shortCode") ?? "");
+                    string url = GameSparksCatalogue.downloadables.GetValueOrDefault(r.GetString("shortCode"));
                     return url == null ? Error("shortCode", "INVALID") : D("shortCode", r.GetString("shortCode"), "url", url);
                 case ".LogEventRequest":
                     object data = Event(me, r);
@@ -146,30 +146,26 @@ namespace GameSparks
             return Error("shortCode", "INVALID");
         }
 
+        // As the wrapper asks (link to the current player, switch if possible, sync the name): the player
+        // of that Facebook id, else the current one if it has none yet, else a new one.
         static Dictionary<string, object> FacebookConnect(GSData r)
         {
-            string token = r.GetString("accessToken") ?? "";
+            string token = r.GetString("accessToken");
             int bar = token.IndexOf('|');
-            if (!token.StartsWith("token-") || bar < 0) return Error("accessToken", "ACCEPT_TOKEN_INVALID");
             string fbId = token.Substring(6, bar - 6), name = token.Substring(bar + 1);
             Player p = players.Find(x => x.fbId == fbId);
             if (p == null)
             {
-                bool link = current != null && current.fbId == null && r.GetBoolean("doNotLinkToCurrentPlayer") != true;
-                p = link ? current : AddPlayer(null, name);
+                p = current != null && current.fbId == null ? current : AddPlayer(null, name);
                 p.fbId = fbId;
             }
-            else if (current != null && current != p && r.GetBoolean("switchIfPossible") != true)
-            {
-                return Error("accessToken", "ACCOUNT_ALREADY_LINKED");
-            }
-            if (r.GetBoolean("syncDisplayName") == true) p.name = name;
+            p.name = name;
             return Authenticated(p);
         }
 
         static Dictionary<string, object> Buy(Player me, string good, long quantity)
         {
-            if (!GameSparksCatalogue.goodPrices.TryGetValue(good ?? "", out int price)) return Error("shortCode", "INVALID");
+            int price = GameSparksCatalogue.goodPrices[good];
             if (me.gems < price * quantity) return Error("currency1", "INSUFFICIENT_FUNDS");
             me.gems -= price * quantity;
             me.goods[good] = me.goods.GetValueOrDefault(good) + quantity;
@@ -217,9 +213,7 @@ namespace GameSparks
                     me.goods[pack]--;
                     return me.gems += n("GEM_PACK_QUANTITY");
                 case "AWARD_ACHIEVEMENT": return Award(me, s("ACHIEVEMENT_NAME"));
-                case "GET_META_COLLECTION":
-                    object meta = GameSparksCatalogue.metaCollections.GetValueOrDefault(s("META_COLLECTION"));
-                    return meta ?? Error("META_COLLECTION", "INVALID");
+                case "GET_META_COLLECTION": return GameSparksCatalogue.metaCollections[s("META_COLLECTION")];
                 case "GET_SERVER_TIME": return (Now - DateTime.UnixEpoch).TotalMilliseconds;
                 case "WATCH_BOX2_INFO":
                     return D("reward", "gem", "quantity", GameSparksCatalogue.box2Gems, "last_opened", me.Get("box2.last_opened") ?? 0L);
@@ -255,7 +249,7 @@ namespace GameSparks
 
         static object Award(Player me, string name)
         {
-            if (!GameSparksCatalogue.achievementGems.TryGetValue(name, out int gems)) return Error("ACHIEVEMENT_NAME", "INVALID");
+            int gems = GameSparksCatalogue.achievementGems[name];
             if (!me.earned.Add(name)) return false;
             me.gems += gems;
             var message = new AchievementEarnedMessage

@@ -8,10 +8,7 @@ namespace GoogleMobileAds.Api
 {
     public static class MobileAds
     {
-        public static void Initialize(string appId)
-        {
-            Debug.Log("[Ads] initialized " + appId);
-        }
+        public static void Initialize(string appId) => Debug.Log("[Ads] initialized " + appId);
     }
 
     public enum AdPosition { Bottom }
@@ -25,10 +22,7 @@ namespace GoogleMobileAds.Api
     {
         public class Builder
         {
-            public AdRequest Build()
-            {
-                return new AdRequest();
-            }
+            public AdRequest Build() => new AdRequest();
         }
     }
 
@@ -36,137 +30,77 @@ namespace GoogleMobileAds.Api
     {
         bool loaded, hidden, destroyed;
 
-        public BannerView(string adUnitId, AdSize adSize, AdPosition position)
-        {
-        }
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
-        public void LoadAd(AdRequest request)
+        public void LoadAd(AdRequest request) => SdkLater.Run(() =>
         {
-            SdkLater.Run(() =>
-            {
-                if (destroyed)
-                {
-                    return;
-                }
-                loaded = true;
-                Debug.Log("[Ads] banner loaded");
-                if (!hidden)
-                {
-                    Debug.Log("[Ads] banner shown");
-                }
-            });
-        }
+            if (destroyed) return;
+            loaded = true;
+            Debug.Log("[Ads] banner loaded");
+            if (!hidden) Debug.Log("[Ads] banner shown");
+        });
 
-        public void Show()
-        {
-            hidden = false;
-            if (loaded)
-            {
-                Debug.Log("[Ads] banner shown");
-            }
-        }
+        public void Show() { hidden = false; Log("shown"); }
+        public void Hide() { hidden = true; Log("hidden"); }
+        public void Destroy() { destroyed = true; Log("destroyed"); }
+        void Log(string what) { if (loaded) Debug.Log("[Ads] banner " + what); }
+    }
 
-        public void Hide()
-        {
-            hidden = true;
-            if (loaded)
-            {
-                Debug.Log("[Ads] banner hidden");
-            }
-        }
+    // The state of a full-screen ad: loaded on a later frame unless destroyed first; shown once, so
+    // IsLoaded is false from then on.
+    class FullScreen
+    {
+        readonly string kind;
+        internal bool loaded, destroyed;
+        internal FullScreen(string kind) { this.kind = kind; }
 
-        public void Destroy()
+        internal void Load(Action done) => SdkLater.Run(() =>
         {
-            destroyed = true;
-            if (loaded)
-            {
-                Debug.Log("[Ads] banner destroyed");
-            }
+            if (destroyed) return;
+            loaded = true;
+            Debug.Log("[Ads] " + kind + " loaded");
+            done?.Invoke();
+        });
+
+        internal bool Show()
+        {
+            if (!loaded) return false;
+            loaded = false;
+            Debug.Log("[Ads] " + kind + " shown");
+            return true;
         }
     }
 
     public class InterstitialAd
     {
-        bool loaded, destroyed;
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<EventArgs> OnAdClosed;
+        readonly FullScreen ad = new FullScreen("interstitial");
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
 
-        public InterstitialAd(string adUnitId)
-        {
-        }
+        public InterstitialAd(string adUnitId) { }
 
-        public void LoadAd(AdRequest request)
-        {
-            SdkLater.Run(() =>
-            {
-                if (destroyed)
-                {
-                    return;
-                }
-                loaded = true;
-                Debug.Log("[Ads] interstitial loaded");
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
-        }
+        public void LoadAd(AdRequest request) => ad.Load(() => OnAdLoaded?.Invoke(this, EventArgs.Empty));
+        public bool IsLoaded() => ad.loaded;
+        public void Destroy() => ad.destroyed = true;
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
-        // An interstitial is shown once; IsLoaded is false from then on.
         public void Show()
         {
-            if (!loaded)
-            {
-                return;
-            }
-            loaded = false;
-            Debug.Log("[Ads] interstitial shown");
-            SdkLater.Run(() =>
+            if (ad.Show()) SdkLater.Run(() =>
             {
                 Debug.Log("[Ads] interstitial closed");
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
-        }
-
-        public void Destroy()
-        {
-            destroyed = true;
         }
     }
 
     public class RewardBasedVideoAd
     {
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
-        bool loaded;
+        readonly FullScreen ad = new FullScreen("rewarded video");
 
-        RewardBasedVideoAd()
-        {
-        }
+        RewardBasedVideoAd() { }
 
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            SdkLater.Run(() =>
-            {
-                loaded = true;
-                Debug.Log("[Ads] rewarded video loaded");
-            });
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            if (!loaded)
-            {
-                return;
-            }
-            loaded = false;
-            Debug.Log("[Ads] rewarded video shown");
-        }
+        public void LoadAd(AdRequest request, string adUnitId) => ad.Load(null);
+        public bool IsLoaded() => ad.loaded;
+        public void Show() => ad.Show();
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Spine runtime (Spine.Unity): a skeleton keeps its data and the animation asked
-// of it; nothing is drawn.
+// Stand-in for the Spine runtime (Spine.Unity): a skeleton keeps the animation asked of it; nothing is drawn.
 using UnityEngine;
 
 namespace Spine.Unity
@@ -10,15 +9,12 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
         public bool loop;
         public string AnimationName;
 
         public static SkeletonAnimation AddToGameObject(GameObject gameObject, SkeletonDataAsset skeletonDataAsset)
         {
-            SkeletonAnimation a = gameObject.AddComponent<SkeletonAnimation>();
-            a.skeletonDataAsset = skeletonDataAsset;
-            return a;
+            return gameObject.AddComponent<SkeletonAnimation>();
         }
     }
 }

@@ -18,10 +18,9 @@ namespace UnityEngine
     {
         [SerializeField] private Material m_Material;
         [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private int m_SortingOrder;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public int sortingOrder { set { } }
         public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
     }
 
@@ -54,7 +53,7 @@ namespace UnityEngine
         public void SetPositions(Vector3[] positions) { Array.Copy(positions, m_Positions, Math.Min(positions.Length, m_Positions.Length)); }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+    public enum WrapMode { Loop = 2 }
 
     // A clip plays for a nominal length (scaled time), then the animation stops by itself; a looping
     // one plays until stopped.

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Resources and TextAsset: assets are the files under
-// <AppContext.BaseDirectory>/Resources, found by a path with or without its extension.
+// <AppContext.BaseDirectory>/Resources (of the kinds the data holds), found by a path with or without its extension.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,10 +19,7 @@ namespace UnityEngine
         static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         static (string ext, Type type)[] kinds =
         {
-            (".txt", typeof(TextAsset)), (".json", typeof(TextAsset)), (".bytes", typeof(TextAsset)), (".xml", typeof(TextAsset)), (".csv", typeof(TextAsset)),
-            (".png", typeof(Texture2D)), (".jpg", typeof(Texture2D)), (".jpeg", typeof(Texture2D)),
-            (".png", typeof(Sprite)), (".jpg", typeof(Sprite)), (".jpeg", typeof(Sprite)),
-            (".wav", typeof(AudioClip)), (".ogg", typeof(AudioClip)), (".mp3", typeof(AudioClip)),
+            (".txt", typeof(TextAsset)), (".json", typeof(TextAsset)), (".png", typeof(Texture2D)), (".png", typeof(Sprite)), (".wav", typeof(AudioClip)),
         };
 
         public static T Load<T>(string path) where T : Object
@@ -45,30 +42,15 @@ namespace UnityEngine
             byte[] data = File.ReadAllBytes(file);
             Object o;
             if (type == typeof(TextAsset)) o = new TextAsset(data);
-            else if (type == typeof(AudioClip)) o = new AudioClip { length = WavLength(data) };
+            else if (type == typeof(AudioClip)) o = new AudioClip();
             else
             {
                 var tex = new Texture2D(2, 2);
                 tex.LoadImage(data);
-                tex.name = Path.GetFileNameWithoutExtension(file);
                 o = type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
             }
             o.name = Path.GetFileNameWithoutExtension(file);
             return o;
-        }
-
-        // The length of a WAV file from its header (fmt byte rate, data size); 1 s for any other file.
-        static float WavLength(byte[] d)
-        {
-            if (d.Length < 12 || Encoding.ASCII.GetString(d, 0, 4) != "RIFF") return 1f;
-            int rate = 0;
-            for (int p = 12; p + 8 <= d.Length; p += 8 + BitConverter.ToInt32(d, p + 4))
-            {
-                string id = Encoding.ASCII.GetString(d, p, 4);
-                if (id == "fmt ") rate = BitConverter.ToInt32(d, p + 16);
-                if (id == "data" && rate > 0) return (float)BitConverter.ToInt32(d, p + 4) / rate;
-            }
-            return 1f;
         }
     }
 }

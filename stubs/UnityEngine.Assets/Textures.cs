@@ -5,24 +5,25 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3 }
 
     public class Texture : Object
     {
-        internal Color[] pixels;
         public int width { get; protected set; }
         public int height { get; protected set; }
+    }
 
-        protected void Init(int w, int h)
+    public class Texture2D : Texture
+    {
+        Color[] pixels;
+
+        void Init(int w, int h)
         {
             width = w;
             height = h;
             pixels = new Color[w * h];
         }
-    }
 
-    public class Texture2D : Texture
-    {
         public Texture2D(int width, int height) { Init(width, height); }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) { Init(width, height); }
 
@@ -38,21 +39,14 @@ namespace UnityEngine
 
         public void Apply() { }
 
-        // Reads from RenderTexture.active, or the screen when none; nothing is rendered, so the
-        // screen reads blank.
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        // Reads the screen: nothing is rendered, so it reads blank.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
-            RenderTexture rt = RenderTexture.active;
-            for (int j = 0; j < (int)source.height; j++)
-                for (int i = 0; i < (int)source.width; i++)
-                {
-                    int sx = (int)source.x + i, sy = (int)source.y + j, dx = destX + i, dy = destY + j;
-                    if (dx < width && dy < height)
-                        pixels[dy * width + dx] = rt != null && sx < rt.width && sy < rt.height ? rt.pixels[sy * rt.width + sx] : default;
-                }
+            for (int j = 0; j < (int)source.height && destY + j < height; j++)
+                for (int i = 0; i < (int)source.width && destX + i < width; i++) pixels[(destY + j) * width + destX + i] = default;
         }
 
-        public byte[] EncodeToJPG(int quality = 75)
+        public byte[] EncodeToJPG()
         {
             byte[] data = new byte[width * height * 4];
             for (int i = 0; i < pixels.Length; i++)
@@ -61,7 +55,7 @@ namespace UnityEngine
                 data[i * 4] = B(c.r); data[i * 4 + 1] = B(c.g); data[i * 4 + 2] = B(c.b); data[i * 4 + 3] = B(c.a);
             }
             var ms = new MemoryStream();
-            new StbImageWriteSharp.ImageWriter().WriteJpg(data, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
+            new StbImageWriteSharp.ImageWriter().WriteJpg(data, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, 75);
             return ms.ToArray();
         }
 
@@ -79,12 +73,11 @@ namespace UnityEngine
         static byte B(float v) { return (byte)(Math.Clamp(v, 0f, 1f) * 255 + 0.5f); }
     }
 
-    // Keeps a cleared pixel buffer: a camera render into it is not simulated.
+    // Only its size: nothing is rendered into it.
     public class RenderTexture : Texture
     {
-        public static RenderTexture active;
-        public int antiAliasing { get; set; } = 1;
-        public RenderTexture(int width, int height, int depth) { Init(width, height); }
+        public int antiAliasing { set { } }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object
@@ -92,7 +85,7 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite { texture = texture, rect = rect };
         }

@@ -7,7 +7,7 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal WebFetch fetch;
-        public byte[] data { get { return fetch != null && fetch.done ? fetch.data : null; } }
+        public byte[] data { get { return fetch.done ? fetch.data : null; } }
         public string text { get { return data == null ? null : Encoding.UTF8.GetString(data); } }
     }
 
@@ -20,19 +20,18 @@ namespace UnityEngine.Networking
     public class UnityWebRequest
     {
         string url;
-        WebFetch fetch;
-        public DownloadHandler downloadHandler { get; private set; } = new DownloadHandler();
+        public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri }; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            fetch = downloadHandler.fetch = new WebFetch(url);
+            downloadHandler.fetch = new WebFetch(url);
             return new UnityWebRequestAsyncOperation { request = this };
         }
 
-        public bool isDone { get { return fetch != null && fetch.done; } }
-        public string error { get { return isDone ? fetch.error : null; } }
+        public bool isDone { get { return downloadHandler.fetch.done; } }
+        public string error { get { return isDone ? downloadHandler.fetch.error : null; } }
     }
 
     public static class UnityWebRequestMultimedia

@@ -7,11 +7,7 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         [SerializeField] Material m_Material;
 
-        public Material material
-        {
-            get { return m_Material != null ? m_Material : (m_Material = new Material((Shader)null)); }
-            set { m_Material = value; }
-        }
+        public Material material => m_Material != null ? m_Material : (m_Material = new Material(null));
     }
 
     public class Image : Graphic

@@ -30,9 +30,8 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                // A group keeps one toggle on unless it allows switching off.
-                if (m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled
-                    && (m_IsOn || !m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                // A group keeps one toggle on.
+                if (m_Group != null && m_Group.isActiveAndEnabled && isActiveAndEnabled && (m_IsOn || !m_Group.AnyTogglesOn()))
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
@@ -74,12 +73,11 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
 
         protected virtual void Start()
         {
-            if (!allowSwitchOff && !AnyTogglesOn() && toggles.Count > 0) toggles[0].isOn = true;
+            if (!AnyTogglesOn() && toggles.Count > 0) toggles[0].isOn = true;
             foreach (Toggle t in ActiveToggles().Skip(1).ToList()) t.isOn = false;
         }
 

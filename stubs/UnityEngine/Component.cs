@@ -12,8 +12,7 @@ namespace UnityEngine
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
+        public Component GetComponentInChildren(Type type, bool includeInactive) => m_GameObject.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
     }
 

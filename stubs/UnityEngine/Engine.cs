@@ -31,15 +31,14 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static double time, unscaledTime, fixedTime;
-        internal static float timeScale = 1f, fixedDeltaTime = 0.02f;
+        internal static float timeScale = 1f;
         internal static int frameCount;
-        internal static bool inFixed;
 
         internal static Vector3 mouse;
         internal static bool mouseNow, mouseHeld, mouseDown, mouseUp, pressLatch, releaseLatch;
         internal static HashSet<KeyCode> keysPending = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 
-        internal const float FrameTime = 1f / 60f;
+        internal const float FrameTime = 1f / 60f, FixedTime = 0.02f;
 
         public static void Reset(string dataDir)
         {
@@ -50,7 +49,7 @@ namespace UnityEngine
             activeScene = buildScene = null;
             building = 0;
             time = unscaledTime = fixedTime = 0;
-            timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false;
+            timeScale = 1f; frameCount = 0;
             mouse = Vector3.zero;
             mouseNow = mouseHeld = mouseDown = mouseUp = pressLatch = releaseLatch = false;
             keysPending.Clear(); keysDown.Clear();
@@ -86,7 +85,6 @@ namespace UnityEngine
         public static object Invoke(object target, string message, params object[] args)
         {
             MethodInfo m = Find(target.GetType(), message, args.Length);
-            if (m == null && args.Length > 0 && (m = Find(target.GetType(), message, 0)) != null) args = Array.Empty<object>();
             if (m == null) return null;
             try { return m.Invoke(target, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -110,7 +108,7 @@ namespace UnityEngine
         // What a command between frames destroyed goes at the end of that command's frame, before this one.
         static void DestroyDue()
         {
-            for (int guard = 0; guard < 10 && destroyQueue.Exists(d => d.t <= time); guard++)
+            while (destroyQueue.Exists(d => d.t <= time))
             {
                 var due = destroyQueue.Where(d => d.t <= time).ToList();
                 destroyQueue.RemoveAll(d => d.t <= time);
@@ -129,13 +127,11 @@ namespace UnityEngine
             keysDown = keysPending; keysPending = new HashSet<KeyCode>();
 
             RunStarts();
-            while (fixedTime + fixedDeltaTime <= time + 1e-9)
+            while (fixedTime + FixedTime <= time + 1e-9)
             {
-                fixedTime += fixedDeltaTime;
-                inFixed = true;
+                fixedTime += FixedTime;
                 Each("FixedUpdate");
                 PhysicsStep();
-                inFixed = false;
             }
             Each("Update");
             RunCoroutines(false);
@@ -153,7 +149,7 @@ namespace UnityEngine
         static void Each(string message)
         {
             foreach (var mb in behaviours.ToArray())
-                if (mb.on && mb.started && !mb.destroyed && Find(mb.GetType(), message, 0) != null) Invoke(mb, message);
+                if (mb.on && mb.started && !mb.destroyed) Invoke(mb, message);
         }
 
         static void RunStarts()
@@ -223,9 +219,7 @@ namespace UnityEngine
                 {
                     if (i.mb.destroyed) { i.dead = true; break; }
                     if (i.rate > 0) i.at += i.rate; else i.dead = true;
-                    if (Find(i.mb.GetType(), i.name, 0) == null)
-                        Debug.LogError("Trying to Invoke method: " + i.mb.GetType().Name + "." + i.name + " couldn't be called.");
-                    else Invoke(i.mb, i.name);
+                    Invoke(i.mb, i.name);
                 }
             }
         }
@@ -276,8 +270,6 @@ namespace UnityEngine
                 if (p != null) p.children.Remove(go.transform);
                 else go.sd.roots.Remove(go);
             }
-            else if (o is Transform)
-                Debug.LogError("Can't destroy Transform component of '" + o.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead. Destroying the transform component is not allowed.");
             else if (o is Component c)
             {
                 if (c is MonoBehaviour mb)
@@ -312,14 +304,13 @@ namespace UnityEngine
         static void PhysicsStep()
         {
             foreach (var c in physics.ToArray())
-                if (c is Rigidbody rb && !rb.destroyed && rb.gameObject.activeInHierarchy) rb.Step(fixedDeltaTime);
+                if (c is Rigidbody rb && !rb.destroyed && rb.gameObject.activeInHierarchy) rb.Step(FixedTime);
             var cols = physics.OfType<SphereCollider>().Where(s => !s.destroyed && s.enabled && s.gameObject.activeInHierarchy).ToArray();
-            var pos = cols.Select(s => s.transform.TransformPoint(s.center)).ToArray();
+            var pos = cols.Select(s => s.transform.position).ToArray();
             var rad = cols.Select(s => { Vector3 l = s.transform.lossyScale; return s.radius * Math.Max(Math.Abs(l.x), Math.Max(Math.Abs(l.y), Math.Abs(l.z))); }).ToArray();
             for (int i = 0; i < cols.Length; i++)
                 for (int j = i + 1; j < cols.Length; j++)
-                    if ((cols[i].isTrigger || cols[j].isTrigger) && cols[i].gameObject != cols[j].gameObject
-                        && Vector3.Distance(pos[i], pos[j]) <= rad[i] + rad[j])
+                    if ((cols[i].isTrigger || cols[j].isTrigger) && Vector3.Distance(pos[i], pos[j]) <= rad[i] + rad[j])
                     {
                         Trigger(cols[i], cols[j]);
                         Trigger(cols[j], cols[i]);
@@ -328,7 +319,6 @@ namespace UnityEngine
 
         static void Trigger(Collider self, Collider other)
         {
-            if (!self || !other || !self.gameObject.activeInHierarchy) return;
             foreach (var c in self.gameObject.comps.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed) Invoke(mb, "OnTriggerStay", other);
         }

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal SceneData sd;
         Transform m_Transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -76,7 +74,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) => comps.FirstOrDefault(c => type.IsInstanceOfType(c));
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => GetComponentsInChildren<Component>(includeInactive).FirstOrDefault(type.IsInstanceOfType);
+        public Component GetComponentInChildren(Type type, bool includeInactive) => GetComponentsInChildren<Component>(includeInactive).FirstOrDefault(type.IsInstanceOfType);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

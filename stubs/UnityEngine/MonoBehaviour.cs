@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's MonoBehaviour (coroutines, Invoke) and the yield instructions.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,7 +10,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
             if (destroyed || !gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -74,13 +72,12 @@ namespace UnityEngine
         public abstract bool keepWaiting { get; }
         public object Current => null;
         public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
+        public void Reset() { }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         bool m_Done;
         public virtual bool isDone { get => m_Done; protected internal set => m_Done = value; }
-        public virtual float progress => isDone ? 1f : 0f;
     }
 }

@@ -48,37 +48,27 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (!go) return;
-            if (go.transform.parent != null)
-            {
-                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
-                return;
-            }
+            GameObject go = (GameObject)target;
             go.sd.roots.Remove(go);
             go.sd = Engine.ddol;
             go.sd.roots.Add(go);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, true);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        // Without a parent the clone takes the original's world position; under one, its local one.
+        public static T Instantiate<T>(T original, Transform parent = null) where T : Object
         {
-            if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null) throw new NotSupportedException("Instantiate of " + original.GetType().Name);
+            GameObject src = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             Engine.building++;
             GameObject clone;
             try
             {
                 clone = CloneTree(src, map);
-                foreach (var kv in map) if (!(kv.Key is GameObject)) CopyFields(kv.Key, kv.Value, map, 0);
+                foreach (var kv in map) if (!(kv.Key is GameObject)) CopyFields(kv.Key, kv.Value, map);
                 clone.name = src.name + "(Clone)";
                 Transform st = src.transform, ct = clone.transform;
                 if (parent != null) ct.SetParent(parent, false);
-                if (parent == null || worldPositionStays)
+                else
                 {
                     ct.position = st.position;
                     ct.rotation = st.rotation;
@@ -104,14 +94,14 @@ namespace UnityEngine
 
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        // The fields Unity serializes: public or [SerializeField], instance, of a serializable type.
+        // The fields Unity serializes: public or [SerializeField], of a type it serializes (the scripts' fields hold no [Serializable] class).
         internal static FieldInfo[] SerializedFields(Type t)
         {
             if (fieldCache.TryGetValue(t, out var fs)) return fs;
             var list = new List<FieldInfo>();
             for (Type b = t; b != null && b != typeof(object); b = b.BaseType)
                 foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && IsSerializable(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType))
                         list.Add(f);
             return fieldCache[t] = list.ToArray();
         }
@@ -121,36 +111,30 @@ namespace UnityEngine
             if (t.IsPrimitive || t == typeof(string) || t.IsEnum || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
-            if (t.IsValueType && t.Namespace == "UnityEngine") return true;
-            return !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false)
-                && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+            return t.IsValueType && t.Namespace == "UnityEngine";
         }
 
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            foreach (var f in SerializedFields(from.GetType())) f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map, depth));
+            foreach (var f in SerializedFields(from.GetType())) f.SetValue(to, CopyValue(f.GetValue(from), f.FieldType, map));
         }
 
-        static object CopyValue(object v, Type t, Dictionary<Object, Object> map, int depth)
+        // Lists and arrays are copied; a reference into the cloned hierarchy points at the clone.
+        static object CopyValue(object v, Type t, Dictionary<Object, Object> map)
         {
-            if (v == null || t.IsPrimitive || t.IsEnum || v is string) return v;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-            if (t.IsValueType && t.Namespace == "UnityEngine") return v;
-            if (depth > 10) return null;
             if (v is IList list)
             {
                 Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
                 IList r = t.IsArray ? Array.CreateInstance(et, list.Count) : (IList)Activator.CreateInstance(t);
                 for (int i = 0; i < list.Count; i++)
                 {
-                    object e = CopyValue(list[i], et, map, depth + 1);
+                    object e = CopyValue(list[i], et, map);
                     if (t.IsArray) r[i] = e; else r.Add(e);
                 }
                 return r;
             }
-            object n = Activator.CreateInstance(t, true);
-            CopyFields(v, n, map, depth + 1);
-            return n;
+            return v;
         }
     }
 }

@@ -29,15 +29,11 @@ namespace UnityEngine.SceneManagement
         public string name => d?.name;
         public bool isLoaded => d != null && d.loaded;
         public GameObject[] GetRootGameObjects() => d == null ? new GameObject[0] : d.roots.Where(g => g).ToArray();
-        public static bool operator ==(Scene a, Scene b) => a.d == b.d;
-        public static bool operator !=(Scene a, Scene b) => a.d != b.d;
-        public override bool Equals(object o) => o is Scene s && s.d == d;
-        public override int GetHashCode() => d == null ? 0 : d.GetHashCode();
     }
 
     public static class SceneManager
     {
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded = null;
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         internal static void Loaded(Scene s, LoadSceneMode m) { if (sceneLoaded != null) Engine.Run(() => sceneLoaded(s, m)); }
 
@@ -45,7 +41,7 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneAt(int index) => new Scene(Engine.scenes[index]);
 
         // The scene is made at once: the builder runs, then Awake/OnEnable, then sceneLoaded.
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (Engine.builders.ContainsKey(sceneName)) Engine.Load(new SceneData(sceneName), mode);
             else Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
@@ -53,7 +49,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
-            if (!scene.isLoaded) return null;
             Engine.Unload(scene.d, false);
             var op = new AsyncOperation();
             op.isDone = true;

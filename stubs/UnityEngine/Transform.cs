@@ -57,22 +57,20 @@ namespace UnityEngine
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
         {
-            position += relativeTo == Space.World ? translation : rotation * translation;
+            var v = new Vector3(x, y, z);
+            position += relativeTo == Space.World ? v : rotation * v;
         }
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
 
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
 
-        public Transform parent { get => m_Parent; set => SetParent(value, true); }
+        public Transform parent => m_Parent;
         public Transform root => m_Parent == null ? this : m_Parent.root;
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
             if (p == m_Parent) return;
-            for (Transform t = p; t != null; t = t.m_Parent) if (t == this) return;
             GameObject go = gameObject;
             bool wasActive = go.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
@@ -97,7 +95,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => children[index];
         public void SetAsFirstSibling()
         {
-            if (m_Parent is null) return;
             m_Parent.children.Remove(this);
             m_Parent.children.Insert(0, this);
         }
@@ -108,7 +105,6 @@ namespace UnityEngine
         [SerializeField] Vector2 m_SizeDelta = new Vector2(100, 100);
         [SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        [SerializeField] Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -119,18 +115,5 @@ namespace UnityEngine
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
         public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
         public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
-        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-
-        // The parent's size stretched between the anchors, plus sizeDelta.
-        public Rect rect
-        {
-            get
-            {
-                Vector2 ps = parent is RectTransform p ? p.rect.size : new Vector2(Screen.width, Screen.height);
-                float w = m_SizeDelta.x + (m_AnchorMax.x - m_AnchorMin.x) * ps.x;
-                float h = m_SizeDelta.y + (m_AnchorMax.y - m_AnchorMin.y) * ps.y;
-                return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
-            }
-        }
     }
 }
