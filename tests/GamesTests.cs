@@ -22,15 +22,14 @@ public class GamesTests
         return new TestHost().AtTop();
     }
 
-    // Traces each stroke shown through its points (held a few frames each, as a finger would), then
+    // Traces each stroke shown through its points, then
     // waits for the answer to play out.
     static string Write(TestHost game)
     {
         string all = "";
         foreach (Match m in Regex.Matches(game.Screen(), @"stroke \d+:((?: \d+,\d+)+)"))
         {
-            string[] p = m.Groups[1].Value.Trim().Split(' ');
-            all += game.Run("draw " + string.Join(" ", p.Take(1).Concat(p.SelectMany(q => new[] { q, q }))));
+            all += game.Run("draw" + m.Groups[1].Value);
         }
         return all + game.Run("wait 1.2");
     }
