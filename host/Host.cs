@@ -20,7 +20,7 @@ public class Host
     {
         Scenes.versionUrl = versionUrl;
         Engine.output = output;
-        Engine.Reset(dataDir);
+        Engine.Start(dataDir);
         GameSparks.GameSparksServer.reachable = !offline;
         Scenes.Register();
         SS.Scene.SceneManager.LoadScene(MainController.MAIN_SCENE_NAME);

@@ -1,5 +1,5 @@
 // Stand-in helper for the mobile SDK stand-ins (Facebook, ads, Firebase): runs their answers on a
-// later frame, as a round trip to the service would, through Engine.onUpdate (registered lazily).
+// later frame, as a round trip to the service would, through Engine.onUpdate.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,11 +8,14 @@ static class SdkLater
 {
     static List<(int frame, Action action)> queue = new List<(int, Action)>();
 
+    static SdkLater()
+    {
+        Engine.onUpdate += Tick;
+    }
+
     public static void Run(Action action)
     {
         queue.Add((Time.frameCount, action));
-        Engine.onUpdate -= Tick;
-        Engine.onUpdate += Tick;
     }
 
     static void Tick()

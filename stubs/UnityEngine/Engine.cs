@@ -40,20 +40,9 @@ namespace UnityEngine
 
         internal const float FrameTime = 1f / 60f, FixedTime = 0.02f;
 
-        public static void Reset(string dataDir)
+        // The player starts with its data folder: persistentDataPath, and PlayerPrefs read from there.
+        public static void Start(string dataDir)
         {
-            foreach (var s in scenes.Append(ddol)) foreach (var r in s.roots) Kill(r, false);
-            behaviours.Clear(); physics.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-            scenes.Clear(); pendingStart.Clear();
-            ddol = new SceneData("DontDestroyOnLoad");
-            activeScene = buildScene = null;
-            building = 0;
-            time = unscaledTime = fixedTime = 0;
-            timeScale = 1f; frameCount = 0;
-            mouse = Vector3.zero;
-            mouseNow = mouseHeld = mouseDown = mouseUp = pressLatch = releaseLatch = false;
-            keysPending.Clear(); keysDown.Clear();
-            onUpdate = null;
             Directory.CreateDirectory(dataDir);
             Application.persistentDataPath = dataDir;
             PlayerPrefs.Load();
@@ -265,7 +254,7 @@ namespace UnityEngine
             {
                 go.dying = true;
                 Sync(go);
-                Kill(go, true);
+                Kill(go);
                 Transform p = go.transform.parent;
                 if (p != null) p.children.Remove(go.transform);
                 else go.sd.roots.Remove(go);
@@ -275,7 +264,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     if (mb.on) { mb.on = false; Invoke(mb, "OnDisable"); }
-                    Die(mb, true);
+                    Die(mb);
                 }
                 c.gameObject.comps.Remove(c);
                 c.destroyed = true;
@@ -283,22 +272,22 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
-        static void Kill(GameObject go, bool messages)
+        static void Kill(GameObject go)
         {
             foreach (var c in go.comps.ToArray())
             {
-                if (c is MonoBehaviour mb) Die(mb, messages);
+                if (c is MonoBehaviour mb) Die(mb);
                 c.destroyed = true;
             }
             go.destroyed = true;
-            foreach (var t in go.transform.children.ToArray()) Kill(t.gameObject, messages);
+            foreach (var t in go.transform.children.ToArray()) Kill(t.gameObject);
         }
 
-        static void Die(MonoBehaviour mb, bool messages)
+        static void Die(MonoBehaviour mb)
         {
             mb.StopAllCoroutines();
             mb.CancelInvoke();
-            if (messages && mb.awoken && !mb.destroyed) Invoke(mb, "OnDestroy");
+            if (mb.awoken && !mb.destroyed) Invoke(mb, "OnDestroy");
         }
 
         static void PhysicsStep()
