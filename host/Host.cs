@@ -73,13 +73,13 @@ public class Host
         return scene.GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<T>(false));
     }
 
-    /// <summary>The active component of that type named so, top-most scene first; a popup's shield
-    /// keeps the finger from the scenes beneath it.</summary>
+    /// <summary>The active component of that type named so (any, without a name), top-most scene
+    /// first; a popup's shield keeps the finger from the scenes beneath it.</summary>
     public static T Find<T>(string name) where T : Component
     {
         foreach (Scene scene in SceneStack().AsEnumerable().Reverse())
         {
-            T found = Active<T>(scene).FirstOrDefault(c => c.name == name);
+            T found = Active<T>(scene).FirstOrDefault(c => name == null || c.name == name);
             if (found != null || Active<Image>(scene).Any(i => i.name == "Shield")) return found;
         }
         return null;
@@ -109,7 +109,7 @@ public class Host
             string[] xy = p.Split(',');
             return new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
         }).ToArray();
-        PointerTrigger trigger = SceneStack().AsEnumerable().Reverse().SelectMany(Active<PointerTrigger>).FirstOrDefault();
+        PointerTrigger trigger = Find<PointerTrigger>(null);
         // A finger's drag: the press, then every 10 pixels along the way, each held two frames so
         // that a physics step sees it.
         Engine.SetMouse(points[0], true);
@@ -147,8 +147,8 @@ public class Host
                     if (c is Behaviour b && !b.enabled) continue;
                     switch (c)
                     {
-                        case TextMeshProUGUI t: if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " / ")); break;
-                        case Text t: if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + t.name + ": " + t.text.Replace("\n", " / ")); break;
+                        case TextMeshProUGUI t: TextLine(sb, t.name, t.text); break;
+                        case Text t: TextLine(sb, t.name, t.text); break;
                         case Button bt: sb.AppendLine("  [" + bt.name + "]" + (bt.interactable ? "" : " [off]")); break;
                         case Toggle tg: sb.AppendLine("  " + (tg.isOn ? "[x] " : "[ ] ") + tg.name + (tg.interactable ? "" : " [off]")); break;
                         case Slider sl: sb.AppendLine("  " + sl.name + " = " + sl.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
@@ -158,6 +158,11 @@ public class Host
             }
         }
         return sb.ToString();
+    }
+
+    static void TextLine(StringBuilder sb, string name, string text)
+    {
+        if (!string.IsNullOrEmpty(text)) sb.AppendLine("  " + name + ": " + text.Replace("\n", " / "));
     }
 
     // Each stroke's points as the camera of the renderer's scene (else the UI camera) shows them on
