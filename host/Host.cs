@@ -15,13 +15,21 @@ public class Host
 {
     public readonly StringWriter output = new StringWriter();
 
-    /// <summary>Starts the game: the Main scene loaded and its first frame run.</summary>
-    public Host(string dataDir, bool offline = false, string versionUrl = null)
+    /// <summary>Starts the game: the Main scene loaded and its first frame run. The game server's
+    /// state is in serverFile; facebook ("ID:NAME", null for the default) is the device's Facebook user.</summary>
+    public Host(string dataDir, string serverFile, bool offline = false, string versionUrl = null, string facebook = null)
     {
         Scenes.versionUrl = versionUrl;
         Engine.output = output;
         Engine.Start(dataDir);
+        GameSparks.GameSparksServer.Load(serverFile);
         GameSparks.GameSparksServer.reachable = !offline;
+        if (facebook != null)
+        {
+            string[] user = facebook.Split(':', 2);
+            Facebook.Unity.FB.stubUserId = user[0];
+            Facebook.Unity.FB.stubUserName = user[1];
+        }
         Scenes.Register();
         SS.Scene.SceneManager.LoadScene(MainController.MAIN_SCENE_NAME);
         Engine.Frame();
@@ -152,6 +160,8 @@ public class Host
                         case Button bt: sb.AppendLine("  [" + bt.name + "]" + (bt.interactable ? "" : " [off]")); break;
                         case Toggle tg: sb.AppendLine("  " + (tg.isOn ? "[x] " : "[ ] ") + tg.name + (tg.interactable ? "" : " [off]")); break;
                         case Slider sl: sb.AppendLine("  " + sl.name + " = " + sl.value.ToString("0.##", CultureInfo.InvariantCulture)); break;
+                        case Image im when im.sprite != null: Picture(sb, im.name, im.sprite.texture); break;
+                        case RawImage ri: Picture(sb, ri.name, ri.texture); break;
                         case KanjiRenderer kr: sb.Append(Strokes(kr)); break;
                     }
                 }
@@ -163,6 +173,12 @@ public class Host
     static void TextLine(StringBuilder sb, string name, string text)
     {
         if (!string.IsNullOrEmpty(text)) sb.AppendLine("  " + name + ": " + text.Replace("\n", " / "));
+    }
+
+    // Whose Facebook picture an image holds (the placeholder's name says it).
+    static void Picture(StringBuilder sb, string name, Texture texture)
+    {
+        if (texture != null && texture.name.StartsWith("picture ")) sb.AppendLine("  " + name + ": " + texture.name);
     }
 
     // Each stroke's points as the camera of the renderer's scene (else the UI camera) shows them on

@@ -1,5 +1,5 @@
-// The start program: `dotnet run --project host [-- --offline] [--data DIR] [--version-url URL]`,
-// one command a line.
+// The start program: `dotnet run --project host [-- --offline] [--data DIR] [--version-url URL]
+// [--server FILE] [--facebook ID:NAME]`, one command a line.
 using System;
 using System.IO;
 
@@ -7,11 +7,15 @@ class Program
 {
     static int Main(string[] args)
     {
-        int data = Array.IndexOf(args, "--data");
-        string dir = data >= 0 && data + 1 < args.Length ? args[data + 1] : Path.Combine(Directory.GetCurrentDirectory(), "host-data");
+        string Arg(string flag, string otherwise)
+        {
+            int i = Array.IndexOf(args, flag);
+            return i >= 0 && i + 1 < args.Length ? args[i + 1] : otherwise;
+        }
+        string dir = Arg("--data", Path.Combine(Directory.GetCurrentDirectory(), "host-data"));
         Directory.CreateDirectory(dir);
-        int url = Array.IndexOf(args, "--version-url");
-        var host = new Host(dir, Array.IndexOf(args, "--offline") >= 0, url >= 0 && url + 1 < args.Length ? args[url + 1] : null);
+        var host = new Host(dir, Arg("--server", Path.Combine(Directory.GetCurrentDirectory(), "host-server.json")),
+            Array.IndexOf(args, "--offline") >= 0, Arg("--version-url", null), Arg("--facebook", null));
         Console.Write(host.Command("show"));
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -43,7 +43,7 @@ public class GamesTests
         return game.Run("tap " + answer.Groups[1].Value, "wait 1.2");
     }
 
-    static string Answers(TestHost game, params bool[] right)
+    internal static string Answers(TestHost game, params bool[] right)
     {
         return string.Concat(right.Select(r => Answer(game, r)));
     }

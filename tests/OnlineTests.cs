@@ -14,12 +14,12 @@ public class OnlineTests
     static dynamic Field(TestHost g, object o, string f) => g.Call("Build", "Get", o, f);
     static string L(TestHost g, string key) => (string)g.Call("Localizes", "GetString", key);
 
-    static TestHost WithSave(string userData)
+    static TestHost WithSave(string userData, string server = null, string facebook = null)
     {
         string dir = Path.Combine(Path.GetTempPath(), "kanji-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         File.WriteAllText(Path.Combine(dir, "UserData.json"), userData);
-        return new TestHost(dataDir: dir);
+        return new TestHost(dataDir: dir, server: server, facebook: facebook);
     }
 
     static JsonElement Saved(TestHost g) => JsonDocument.Parse(File.ReadAllText(Path.Combine(g.dataDir, "UserData.json"))).RootElement;
@@ -27,8 +27,8 @@ public class OnlineTests
     static string Scores(TestHost g, string table) =>
         string.Join(" ", Saved(g).GetProperty(table).EnumerateObject().Select(p => p.Name + "=" + p.Value).OrderBy(s => s));
 
-    static string Row(int rank, string name, int score, string medal) =>
-        "PlayerName: " + name + "\n  Score: " + score + "\n  Rank: " + rank + "\n  Medal: " + medal;
+    static string Row(int rank, string name, int score, string medal, string fbId = null) =>
+        "PlayerName: " + name + "\n  Score: " + score + "\n  Rank: " + rank + (fbId == null ? "" : "\n  PlayerImage: picture " + fbId) + "\n  Medal: " + medal;
 
     // The active components of that type in the top scene.
     static IEnumerable<dynamic> Active(TestHost g, string type)
@@ -52,7 +52,7 @@ public class OnlineTests
 
         screen = game.Screen("tap FbLogin", "wait 1");
         Assert.Contains("RankLabel: " + L(game, "YOUR_RANK") + "\n  [ ] FriendToggle\n  Rank: 3\n  Medal: bronze\n", screen);
-        Assert.Contains(Row(1, "Stranger", 50, "gold") + "\n  " + Row(2, "Ann", 30, "silver") + "\n  " + Row(3, "Local Player", 12, "bronze"), screen);
+        Assert.Contains(Row(1, "Stranger", 50, "gold") + "\n  " + Row(2, "Ann", 30, "silver", "20002") + "\n  " + Row(3, "Local Player", 12, "bronze", "10001"), screen);
         Assert.Contains("CurrentScore: 12", screen);
         Assert.Contains("FbName: Local Player", screen);
         Assert.DoesNotContain("[FbLogin]", screen);
@@ -62,7 +62,7 @@ public class OnlineTests
 
         screen = game.Screen("tap FriendToggle", "wait 1");
         Assert.Contains("[x] FriendToggle\n  Rank: 2\n  Medal: silver\n", screen);
-        Assert.Contains(Row(1, "Ann", 30, "gold") + "\n  " + Row(2, "Local Player", 12, "silver"), screen);
+        Assert.Contains(Row(1, "Ann", 30, "gold", "20002") + "\n  " + Row(2, "Local Player", 12, "silver", "10001"), screen);
         Assert.DoesNotContain("Stranger", screen);
 
         // After a restart the login and the progress are kept.
@@ -78,7 +78,7 @@ public class OnlineTests
     {
         var game = WithSave("{\"writingScores\":{\"5.1\":3,\"5.3\":1},\"writingLastScores\":{\"5.1\":20},\"writingChallengeScore\":7}");
         dynamic mine = Player(game, null, "Unknown");
-        mine.deviceId = "local-device";
+        File.WriteAllText(Path.Combine(game.dataDir, "device_id.txt"), mine.deviceId = "phone-1");
         mine.Set("score.writing.5.1", 4L);
         mine.Set("score.writing.5.2", 2L);
         mine.Set("score.challenge.writing", 5L);
@@ -136,6 +136,25 @@ public class OnlineTests
         screen = game.Screen("back", "popup LeaderBoard", "tap FbLogin");
         Assert.Contains("Scenes: Top > LeaderBoard (popup) > Popup (popup)", screen);
         Assert.Contains("Text: " + L(game, "INTERNET_REQUIRED_TO_CONNECT_FB"), screen);
+    }
+
+    [Fact]
+    public void ServerKeepsPlayersAcrossStartsAndAFriendOnAnotherDeviceShowsOnTheMap()
+    {
+        string[] login = { "tap MeaningTrain", "wait 1", "tap Ranking", "wait 1", "tap FbLogin", "wait 1", "back", "wait 1" };
+        var me = WithSave("{\"meaningScores\":{\"5.1\":4,\"5.2\":3}}");
+        me.AtTop().Run(login);
+        var ann = me.Device("20002:Ann").AtTop();
+        ann.Run(login);
+        ann.Run("tap Stage1", "tap Play", "wait 1.5");
+        GamesTests.Answers(ann, true, true, true, true, true);
+
+        // The same day: no calendar; my picture comes from the cache, Ann's from the server.
+        var again = me.Restart();
+        Assert.StartsWith("Scenes: Top\n", again.Screen("wait 5"));
+        string screen = again.Screen("tap MeaningTrain", "wait 1");
+        Assert.Contains("StageText: 1\n  Avatar: picture 20002\n", screen);
+        Assert.Contains("StageText: 2\n  Avatar: picture 10001\n", screen);
     }
 
     [Fact]

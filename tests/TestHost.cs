@@ -22,17 +22,18 @@ public class TestHost
         }
     }
 
-    public readonly string dataDir;
+    public readonly string dataDir, server;
     readonly Assembly[] assemblies;
     readonly object host;
 
-    public TestHost(bool offline = false, string dataDir = null, string versionUrl = null)
+    public TestHost(bool offline = false, string dataDir = null, string versionUrl = null, string server = null, string facebook = null)
     {
         this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "kanji-test-" + Guid.NewGuid().ToString("N"));
+        this.server = server ?? this.dataDir + "-server.json";
         Directory.CreateDirectory(this.dataDir);
         var context = new Context();
         assemblies = new[] { "Host", "Game", "Stubs" }.Select(n => context.LoadFromAssemblyName(new AssemblyName(n))).ToArray();
-        host = Activator.CreateInstance(Type("Host"), this.dataDir, offline, versionUrl);
+        host = Activator.CreateInstance(Type("Host"), this.dataDir, this.server, offline, versionUrl, facebook);
     }
 
     /// <summary>A type of the started game, by full name.</summary>
@@ -82,6 +83,12 @@ public class TestHost
     /// <summary>Starts again in the same data folder, as after closing the app.</summary>
     public TestHost Restart(bool offline = false)
     {
-        return new TestHost(offline, dataDir);
+        return new TestHost(offline, dataDir, server: server);
+    }
+
+    /// <summary>Starts another device (a data folder of its own) on the same game server.</summary>
+    public TestHost Device(string facebook)
+    {
+        return new TestHost(server: server, facebook: facebook);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (a sign-in service): FB.Init succeeds; login succeeds as one
-// local user whose id and name are the settings stubUserId and stubUserName (the token is
-// "token-<id>|<name>", kept in persistentDataPath like the SDK's cached login); a picture request
-// answers with a blank placeholder texture. Answers come on a later frame.
+// local user whose id and name are the settings stubUserId and stubUserName (the host's --facebook;
+// the token is "token-<id>|<name>", kept in persistentDataPath like the SDK's cached login); a picture
+// request answers with a blank placeholder texture named "picture <id>". Answers come on a later frame.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -85,8 +85,9 @@ namespace Facebook.Unity
         {
             SdkLater.Run(() =>
             {
-                int size = int.Parse(Regex.Match(query, @"/picture\?height=(\d+)").Groups[1].Value);
-                callback(new Result { Texture = new Texture2D(size, size) });
+                Match picture = Regex.Match(query, @"/(\w+)/picture\?height=(\d+)");
+                int size = int.Parse(picture.Groups[2].Value);
+                callback(new Result { Texture = new Texture2D(size, size) { name = "picture " + picture.Groups[1].Value } });
             });
         }
     }

@@ -1,10 +1,14 @@
-// Stand-in for the game server (GameSparks cloud and its Cloud Code events), in process: players
-// live in memory; each request is answered on a later frame from the state earlier requests left.
-// Settings: reachable (false: requests time out), deviceId, clockShift. AddPlayer registers another
-// player (a test's friend). A Facebook access token is "token-<fbUserId>|<fbName>".
+// Stand-in for the game server (GameSparks cloud and its Cloud Code events), in process: its whole
+// state (the players) lives in one file, read by Load when the host starts and written after each
+// request that changes it, so that it outlives the app and serves every device (data folder) in turn.
+// Each request is answered on a later frame from the state earlier requests left.
+// Settings: reachable (false: requests time out), clockShift. AddPlayer registers another player
+// (a test's friend). A Facebook access token is "token-<fbUserId>|<fbName>".
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using GameSparks.Api.Messages;
 using GameSparks.Core;
 using LitJson;
@@ -15,10 +19,11 @@ namespace GameSparks
     public static class GameSparksServer
     {
         public static bool reachable = true;
-        public static string deviceId = "local-device";
         public static TimeSpan clockShift;
         public static List<Player> players = new List<Player>();
         static Player current;
+        static string file, saved;
+        static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
 
         public class Player
         {
@@ -71,11 +76,39 @@ namespace GameSparks
             return p;
         }
 
+        public static void Load(string path)
+        {
+            file = path;
+            if (!File.Exists(file)) return;
+            players = JsonSerializer.Deserialize<List<Player>>(saved = File.ReadAllText(file), fields);
+            foreach (Player p in players) p.data = (Dictionary<string, object>)Plain(JsonSerializer.SerializeToElement(p.data));
+        }
+
+        // A document as the requests leave it: objects, long or double numbers, strings, booleans.
+        static object Plain(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object: return e.EnumerateObject().ToDictionary(p => p.Name, p => Plain(p.Value));
+                case JsonValueKind.Array: return e.EnumerateArray().Select(Plain).ToList();
+                case JsonValueKind.Number: return e.TryGetInt64(out long n) ? n : e.GetDouble();
+                case JsonValueKind.String: return e.GetString();
+                case JsonValueKind.Null: return null;
+            }
+            return e.GetBoolean();
+        }
+
         internal static void Send(GSData request, Action<GSData> answer)
         {
             // Without a network the request times out with an error.
             var sent = new GSData(new Dictionary<string, object>(request.BaseData));
-            SdkLater.Run(() => answer(GSData.Parse(JsonMapper.ToJson(reachable ? Answer(sent) : Error("error", "timeout")))));
+            SdkLater.Run(() =>
+            {
+                var data = reachable ? Answer(sent) : Error("error", "timeout");
+                string state = JsonSerializer.Serialize(players, fields);
+                if (state != saved) File.WriteAllText(file, saved = state);
+                answer(GSData.Parse(JsonMapper.ToJson(data)));
+            });
         }
 
         static DateTime Now { get { return DateTime.UtcNow + clockShift; } }
@@ -102,11 +135,11 @@ namespace GameSparks
             string type = r.GetString("@class");
             if (type == ".DeviceAuthenticationRequest")
             {
-                Player p = players.Find(x => x.deviceId == deviceId);
+                Player p = players.Find(x => x.deviceId == r.GetString("deviceId"));
                 if (p == null)
                 {
                     p = AddPlayer(null, r.GetString("displayName"));
-                    p.deviceId = deviceId;
+                    p.deviceId = r.GetString("deviceId");
                 }
                 return Authenticated(p);
             }

@@ -1,14 +1,23 @@
 // Stand-in for the GameSparks SDK's requests: fluent setters fill the request's fields, Send hands
 // it to the in-process game server, whose answer comes on a later frame.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
+using UnityEngine;
 
 namespace GameSparks.Api.Requests
 {
     public class DeviceAuthenticationRequest : GSTypedRequest<DeviceAuthenticationRequest, AuthenticationResponse>
     {
-        public DeviceAuthenticationRequest() : base(".DeviceAuthenticationRequest") { }
+        // The device's id: made once and kept in the data folder, so that each folder is one phone.
+        public DeviceAuthenticationRequest() : base(".DeviceAuthenticationRequest")
+        {
+            string path = Path.Combine(Application.persistentDataPath, "device_id.txt");
+            if (!File.Exists(path)) File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+            Set("deviceId", File.ReadAllText(path));
+        }
         public DeviceAuthenticationRequest SetDisplayName(string v) { return Set("displayName", v); }
     }
 

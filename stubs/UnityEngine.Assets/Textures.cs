@@ -1,7 +1,11 @@
 // Stand-in for the Unity engine's textures and sprites: Texture, Texture2D (real pixels, bottom row
 // first; JPG encoding and image decoding by StbImageWriteSharp/StbImageSharp), RenderTexture, Sprite.
+// A texture's name goes into its JPG as the file's comment and comes back with LoadImage, so that a
+// placeholder picture read from a cache still tells whose it is.
 using System;
 using System.IO;
+using System.Linq;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -56,7 +60,11 @@ namespace UnityEngine
             }
             var ms = new MemoryStream();
             new StbImageWriteSharp.ImageWriter().WriteJpg(data, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, 75);
-            return ms.ToArray();
+            byte[] jpg = ms.ToArray(), comment = Encoding.UTF8.GetBytes(name);
+            if (comment.Length == 0) return jpg;
+            // The comment segment (FF FE, its length) right after the start of image (FF D8).
+            byte[] segment = { 0xFF, 0xFE, (byte)((comment.Length + 2) >> 8), (byte)(comment.Length + 2) };
+            return jpg.Take(2).Concat(segment).Concat(comment).Concat(jpg.Skip(2)).ToArray();
         }
 
         public bool LoadImage(byte[] data)
@@ -65,6 +73,7 @@ namespace UnityEngine
             try { img = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
             catch (Exception) { return false; }
             Init(img.Width, img.Height);
+            if (data.Length > 6 && data[2] == 0xFF && data[3] == 0xFE) name = Encoding.UTF8.GetString(data, 6, (data[4] << 8 | data[5]) - 2);
             for (int i = 0; i < pixels.Length; i++)
                 pixels[(height - 1 - i / width) * width + i % width] = new Color(img.Data[i * 4] / 255f, img.Data[i * 4 + 1] / 255f, img.Data[i * 4 + 2] / 255f, img.Data[i * 4 + 3] / 255f);
             return true;
