@@ -81,7 +81,7 @@ namespace GameSparks
             file = path;
             if (!File.Exists(file)) return;
             players = JsonSerializer.Deserialize<List<Player>>(saved = File.ReadAllText(file), fields);
-            foreach (Player p in players) p.data = (Dictionary<string, object>)Plain(JsonSerializer.SerializeToElement(p.data));
+            foreach (Player p in players) p.data = p.data.ToDictionary(d => d.Key, d => Plain((JsonElement)d.Value));
         }
 
         // A document as the requests leave it: objects, long or double numbers, strings, booleans.
