@@ -261,6 +261,7 @@ public class BaseStoreFreeController : MonoBehaviour
         yield return www;
 
         Texture2D tex = www.texture;
+        www.Dispose();
 
         imageUrl = Path.Combine(Application.persistentDataPath, "screenshot.jpg");
 

@@ -8,6 +8,8 @@ public class FriendSingle : MonoBehaviour {
     bool usedExternalAvatar = false;
 
     public void Set(FriendData data) {
+        // An avatar downloaded for an earlier Set is freed first.
+        OnDisable();
         // Shows the given sprite first. It is replaced when the Facebook avatar arrives.
         m_Avatar.sprite = data.avatar;
 

@@ -80,6 +80,7 @@ public class MapStage : MonoBehaviour
 		m_Background.sprite = isLock ? m_LockSprite : m_UnlockSprite;
 
         m_Avatar.gameObject.SetActive(false);
+        m_IamHere = false;
 
         // Only the logged-in Facebook user's avatar marks their last stage, and m_IamHere then
         // keeps friends' avatars from replacing it.
