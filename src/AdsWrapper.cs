@@ -151,7 +151,7 @@ public class AdsWrapper : MonoBehaviour
         if (noAds == true)
             return;
         
-        if (this.rewardBasedVideo.IsLoaded() && bannerView != null) 
+        if (this.rewardBasedVideo.IsLoaded())
         {
             this.rewardBasedVideo.Show();
         }

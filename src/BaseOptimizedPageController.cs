@@ -117,6 +117,8 @@ public class BaseOptimizedPageController : Controller
         }
         m_ItemList.Clear();
         m_SetList.Clear();
+        // The new pages are empty, so the next LateUpdate reports the current page again.
+        m_CurrentPage = -1;
     }
 
     protected virtual void LateUpdate()
@@ -130,13 +132,17 @@ public class BaseOptimizedPageController : Controller
            
         if (m_ChangePageIndex >= 0)
         {
-            if (m_HorizontalScrollSnap.CurrentPage != m_CurrentPage && m_HorizontalScrollSnap.CurrentPage == m_ChangePageIndex)
+            // A change to the page already shown clears too, reporting nothing.
+            if (m_HorizontalScrollSnap.CurrentPage == m_ChangePageIndex)
             {
                 m_ChangePageIndex = -1;
                 m_ChangedPage = false;
 
-                m_CurrentPage = m_HorizontalScrollSnap.CurrentPage;
-                OnPageChanged(m_CurrentPage);
+                if (m_HorizontalScrollSnap.CurrentPage != m_CurrentPage)
+                {
+                    m_CurrentPage = m_HorizontalScrollSnap.CurrentPage;
+                    OnPageChanged(m_CurrentPage);
+                }
             }
         }
         else if (m_HorizontalScrollSnap.CurrentPage != m_CurrentPage)

@@ -71,6 +71,8 @@ public class ButtonAnswer : MonoBehaviour
         }
 
         m_TrueFalse.gameObject.SetActive(true);
+        // Full alpha again, since an earlier fade-hide left it at zero.
+        m_TrueFalse.color = new Color(m_TrueFalse.color.r, m_TrueFalse.color.g, m_TrueFalse.color.b, 1);
 
         // Starts from zero so the OutBack ease pops the icon slightly past full size and back.
         m_TrueFalse.transform.localScale = Vector3.zero;

@@ -341,8 +341,14 @@ public class Eraser2D : MonoBehaviour
         int h = m_nDiameter; 
 
         //filter
-        x = x < 0 ? 0 : x;
-        y = y < 0 ? 0 : y;
+        // The part of the brush past the left or bottom edge is cut off, and the brush is read
+        // from that offset, so the stamp stays centred on the pointer.
+        int offsetX = x < 0 ? -x : 0;
+        int offsetY = y < 0 ? -y : 0;
+        x += offsetX;
+        y += offsetY;
+        w -= offsetX;
+        h -= offsetY;
 
         // The rectangle is clipped to the texture. w and h never exceed m_nDiameter, which matches
         // the size of m_ProcessedColorBlock.
@@ -361,7 +367,10 @@ public class Eraser2D : MonoBehaviour
         }
         int tmpH2 = h;
 
-        this.ProcessColorBlock(x, y, tmpW2, tmpH2);
+        // A brush wholly outside the texture draws nothing.
+        if (tmpW2 <= 0 || tmpH2 <= 0) return;
+
+        this.ProcessColorBlock(x, y, tmpW2, tmpH2, offsetX, offsetY);
         // The block has stride w, the same width passed to SetPixels.
         m_Mask.SetPixels(x, y, tmpW2, tmpH2, m_ProcessedColorBlock);
     }
@@ -369,7 +378,7 @@ public class Eraser2D : MonoBehaviour
     /// <summary>
     /// ColorBlockをモードに応じて書換え
     /// </summary>
-    private void ProcessColorBlock(int x, int y, int w, int h)
+    private void ProcessColorBlock(int x, int y, int w, int h, int offsetX, int offsetY)
     {
         // The whole brush rectangle is rewritten. Pixels outside the brush shape take the colour
         // of the topmost older layer, so earlier strokes stay visible.
@@ -390,7 +399,7 @@ public class Eraser2D : MonoBehaviour
                 else
                 {
                     //書き換え開始
-                    m_CurrentMaskBuffer[bufferIndexX, bufferIndexY] = m_MaskBlock[i, j];
+                    m_CurrentMaskBuffer[bufferIndexX, bufferIndexY] = m_MaskBlock[i + offsetX, j + offsetY];
                 }
 
                 switch (this.TopModeAt(bufferIndexX, bufferIndexY))

@@ -282,6 +282,9 @@ public class GameController : SS.Scene.Controller {
 	protected virtual IEnumerator CoCorrectAnswer() {
 		m_Stone.position = m_StonePos;
 		m_Stone.rotation = Quaternion.identity;
+		// The last throw's motion is dropped, so each throw starts from rest.
+		m_Stone.velocity = Vector3.zero;
+		m_Stone.angularVelocity = Vector3.zero;
 		m_Stone.AddForce(m_StoneForce);
 		m_Stone.AddTorque(m_StoneTorque);
 

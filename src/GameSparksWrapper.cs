@@ -698,7 +698,8 @@ public class GameSparksWrapper : MonoBehaviour
                             callback(0, false);
                         else
                         {
-                            long rank = (response.BaseData.GetGSData(shortCode).GetLong("rank") ?? -1);
+                            // A player with no entry on the board gets no data for it.
+                            long rank = (response.BaseData.GetGSData(shortCode)?.GetLong("rank") ?? -1);
 
                             callback(rank, true);
                         }
@@ -837,9 +838,11 @@ public class GameSparksWrapper : MonoBehaviour
                             callback(null, false);
                         else
                         {
-                            GSData data = response.ScriptData.GetGSDataList("data")[0];
+                            // A path with no progress yet comes back as an empty list.
+                            List<GSData> datas = response.ScriptData.GetGSDataList("data");
+                            GSData data = datas != null && datas.Count > 0 ? datas[0] : null;
 
-                            if (data.ContainsKey(last))
+                            if (data != null && data.ContainsKey(last))
                             {
                                 callback(ConvertIntBaseData(data.GetGSData(last).BaseData), true);
                             }
@@ -880,7 +883,10 @@ public class GameSparksWrapper : MonoBehaviour
                         platformBase.ExecuteOnMainThread(() =>
                         {
                             if (response.HasErrors)
+                            {
+                                DownLoading = false;
                                 callback(null, false);
+                            }
                             else
                             {
                                 platformBase.StartCoroutine(CoDownloadAssetBundle(response.Url, version, callback));
@@ -998,7 +1004,7 @@ public class GameSparksWrapper : MonoBehaviour
             return dict_int;
 
         GSData crntData = data;
-        if (pathList.Length > 1)
+        if (pathList.Length > 0)
         {
             for (int i = 0; i < pathList.Length; i++)
             {

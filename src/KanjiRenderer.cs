@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -67,7 +68,7 @@ public class KanjiRenderer : MonoBehaviour
     private Vector3 m_Point1;
     private Vector3 m_Point2;
     /// <summary>
-    /// While this is true, a delayed SetupPlay is pending, and UpdatePlay must not call NextPlay
+    /// While this is true, a delayed NextPlay is pending, and UpdatePlay must not call NextPlay
     /// again.
     /// </summary>
     private bool m_WaitingNextLine = false;
@@ -199,7 +200,7 @@ public class KanjiRenderer : MonoBehaviour
         m_CurrentLine = m_PositionBuffer.Count;
         m_WaitingNextLine = false;
 
-        // This drops a pending SetupPlay or looped Play, so cleared lines are not drawn again.
+        // This drops a pending NextPlay or looped Play, so cleared lines are not drawn again.
         CancelInvoke();
 
         ShowPaintBrush(false);
@@ -274,7 +275,7 @@ public class KanjiRenderer : MonoBehaviour
             for (var k = 0; k < vertexes.Length; k++)
             {
                 var pos = vertexes[k].Split(new char[] { ' ' });
-                m_PositionBuffer[i].Add(new Vector3(float.Parse(pos[0]), float.Parse(pos[1])));
+                m_PositionBuffer[i].Add(new Vector3(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture)));
             }
         }
 
@@ -438,7 +439,7 @@ public class KanjiRenderer : MonoBehaviour
         if (m_CurrentPos + 1 >= m_PositionBuffer[m_CurrentLine].Count)
         {
             m_CurrentLine++;
-            m_CurrentPos = 0;
+            m_CurrentPos = -1;
 
             m_WaitingNextLine = true;
 
@@ -446,14 +447,14 @@ public class KanjiRenderer : MonoBehaviour
             {
                 if (m_Loop)
                 {
-                    // Invoke finds the method by its name string, so renaming Play or SetupPlay
+                    // Invoke finds the method by its name string, so renaming Play or NextPlay
                     // breaks the loop and the stroke delay.
                     Invoke("Play", m_LoopDelay);
                 }
             }
             else
             {
-                Invoke("SetupPlay", m_NextLineDelay);
+                Invoke("NextPlay", m_NextLineDelay);
             }
         }
         else

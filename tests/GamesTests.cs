@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -52,7 +53,11 @@ public class GamesTests
     public void WritingStageDrawnToWinWithTutorialPauseAndTimeUp()
     {
         var game = Start();
+        // A phone whose decimal separator is a comma reads the fractions of the stroke files all the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
         string s = game.Screen("tap WritingTrain", "tap Stage1", "tap Play", "wait 1.5");
+        CultureInfo.CurrentCulture = culture;
         Assert.StartsWith("Scenes: GameWrite", s);
         Assert.Contains("ChineseVietnamese: NHẤT", s);
         Assert.Contains("Kanji 一 stroke 1: 215,562 425,574 (start)", s);
@@ -145,7 +150,12 @@ public class GamesTests
         Assert.Contains("[Sound] sfx_true", all);
         string s = game.Screen();
         Assert.Equal(("2/5", "0.8", "0.1"), (Text(s, "KanjiCounter"), Text(s, "MonsterHP"), Text(s, "PlayerExp")));
-        Answers(game, true, true, true, true);
+        // Each throw of the stone starts from rest: the second flies as the first.
+        dynamic stone = game.Type("Host").GetMethod("Find").MakeGenericMethod(game.Type("UnityEngine.Rigidbody")).Invoke(null, new object[] { null });
+        float thrown = stone.velocity.z;
+        Answers(game, true);
+        Assert.Equal(thrown, (float)stone.velocity.z);
+        Answers(game, true, true, true);
         s = game.Screen("wait 3");
         Assert.Equal(("Nghĩa: qua màn!", "★"), (Text(s, "Title"), Text(s, "Star3")));
 

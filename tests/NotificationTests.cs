@@ -103,5 +103,12 @@ public class NotificationTests
             Assert.Contains("[Ads] " + s, all);
         }
         Assert.Matches(@"Received Registration Token: token-\S+", all);
+        // A rewarded video shows once loaded, with or without a banner.
+        dynamic ads = game.Get("AdsWrapper", "instance");
+        ads.DestroyBanner();
+        ads.RequestRewardBasedVideo();
+        game.Run("wait 0.1");
+        ads.ShowRewardBasedVideo();
+        Assert.Contains("[Ads] rewarded video shown", game.Run("wait 0.1"));
     }
 }

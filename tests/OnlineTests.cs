@@ -71,6 +71,10 @@ public class OnlineTests
         Assert.Contains("FbName: Local Player", screen);
         Assert.Contains("RankLabel", screen);
         Assert.Contains("CurrentScore: 12", screen);
+
+        // No entry on the board: no rank.
+        ((dynamic)((IList)again.Get(Server, "players"))[0]).board.Clear();
+        Assert.Contains("\n  Rank: -\n", again.Screen("back", "popup LeaderBoard", "wait 1"));
     }
 
     [Fact]

@@ -164,9 +164,11 @@ namespace GameSparks
                         .Take((int)r.GetLong("entryCount")).ToList());
                 case ".GetLeaderboardEntriesRequest":
                     var entries = D();
+                    // Only the boards that the player has an entry on answer.
                     foreach (string c in (List<string>)r.BaseData["leaderboards"])
                     {
-                        entries[c] = Board(me, c, r.GetBoolean("social") == true).FirstOrDefault(e => (string)e["userId"] == me.id) ?? D();
+                        var entry = Board(me, c, r.GetBoolean("social") == true).FirstOrDefault(e => (string)e["userId"] == me.id);
+                        if (entry != null) entries[c] = entry;
                     }
                     return entries;
                 case ".GetDownloadableRequest":

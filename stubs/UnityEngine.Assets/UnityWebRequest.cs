@@ -17,7 +17,7 @@ namespace UnityEngine.Networking
         public override bool isDone { get { return request.isDone; } }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         string url;
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
@@ -32,6 +32,7 @@ namespace UnityEngine.Networking
 
         public bool isDone { get { return downloadHandler.fetch.done; } }
         public string error { get { return isDone ? downloadHandler.fetch.error : null; } }
+        public void Dispose() { }
     }
 
     public static class UnityWebRequestMultimedia

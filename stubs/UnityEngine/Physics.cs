@@ -8,6 +8,8 @@ namespace UnityEngine
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
+        public Vector3 angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
 
         public void AddForce(Vector3 force) { m_Force += force; }
 
