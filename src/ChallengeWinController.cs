@@ -50,7 +50,7 @@ public class ChallengeWinController : ResultController
 
 	public override void OnKeyBack()
 	{
-		AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", 0.1f);
+		AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", Const.GAME_BGM_VOLUME_SCALE);
 		SceneManager.LoadScene("Top");
 	}
 	

@@ -199,10 +199,10 @@ public class GameController : SS.Scene.Controller {
 	protected virtual void SetBGM() {
 		switch (m_Data.gameMode) {
 		case GameMode.MAP:
-			AudioManager.instance.PlayBgm(Const.BGM_GAME_MAP, 0.1f);
+			AudioManager.instance.PlayBgm(Const.BGM_GAME_MAP, Const.GAME_BGM_VOLUME_SCALE);
 			break;
 		case GameMode.CHALLENGE:
-			AudioManager.instance.PlayBgm(Const.BGM_GAME_BOSS, 0.1f);
+			AudioManager.instance.PlayBgm(Const.BGM_GAME_BOSS, Const.GAME_BGM_VOLUME_SCALE);
 			break;
 		}
 	}

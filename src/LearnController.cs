@@ -66,7 +66,7 @@ public class LearnController : Controller
     {
         if (AudioManager.instance != null)
         {
-            AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", 0.1f);
+            AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", Const.GAME_BGM_VOLUME_SCALE);
         }
         // The map opens in the same mode as the lesson.
         SceneManager.LoadScene(MapController.MAP_SCENE_NAME, new MapData(m_Data.mapMode));
@@ -226,7 +226,7 @@ public class LearnController : Controller
         // The card moves toward the camera while it turns to 90°, where it is edge-on, so the face
         // swap is never seen.
         m_CardContainer.DOLocalMoveZ(-295, FLIP_DURATION).SetEase(Ease.Linear);
-        m_CardContainer.DORotate(new Vector3(0, 90, 0), 0.15f).SetEase(Ease.Linear).OnComplete(OnFlipAHalf);
+        m_CardContainer.DORotate(new Vector3(0, 90, 0), FLIP_DURATION).SetEase(Ease.Linear).OnComplete(OnFlipAHalf);
     }
 
     private void OnFlipAHalf()
@@ -237,7 +237,7 @@ public class LearnController : Controller
         m_CardContainer.DOLocalMoveZ(0, FLIP_DURATION).SetEase(Ease.Linear);
         // The card turns to 180° when the back is showing and to 0° for the front, then returns to
         // z 0.
-        m_CardContainer.DORotate(new Vector3(0, (m_Back.activeInHierarchy) ? 180 : 0, 0), 0.15f).SetEase(Ease.Linear).OnComplete(OnFlipped);
+        m_CardContainer.DORotate(new Vector3(0, (m_Back.activeInHierarchy) ? 180 : 0, 0), FLIP_DURATION).SetEase(Ease.Linear).OnComplete(OnFlipped);
     }
 
     private void OnFlipped()

@@ -71,7 +71,7 @@ public class LoseController : ResultController
 
     public override void OnKeyBack()
     {
-        AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", 0.1f);
+        AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", Const.GAME_BGM_VOLUME_SCALE);
         SceneManager.LoadScene(MapController.MAP_SCENE_NAME, new MapData(m_Data.mapMode));
     }
 

@@ -39,7 +39,7 @@ public class MainController : Controller
         m_GameSparkWrapper.onFbAuthenticationSuccess += OnFbAuthenticationSuccess;
         m_GameSparkWrapper.onConnectTimeOut += OnConnectTimeOut;
 
-        AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", 0.1f);
+        AudioManager.instance.PlayBgm("bgm_POL-wonder-place-short", Const.GAME_BGM_VOLUME_SCALE);
 
 		AdsWrapper.bannerId = "<BANNER_AD_UNIT_ID>";
 		AdsWrapper.interstitialId = "<INTERSTITIAL_AD_UNIT_ID>";

@@ -5,7 +5,7 @@ using Net.Agasper.Unitynotification;
 public class NotificationWrapper : MonoBehaviour
 {
 	const int START_ID = 19881001;
-	static int startId = 19881001;
+	static int startId = START_ID;
 	static NotificationWrapper instance;
 
 	private bool m_Scheduled;

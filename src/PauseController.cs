@@ -34,7 +34,7 @@ public class PauseController : SS.Scene.Controller {
 
 			break;
 		case State.QUIT:
-			AudioManager.instance.PlayBgm(Const.BGM_COMMON, 0.1f);
+			AudioManager.instance.PlayBgm(Const.BGM_COMMON, Const.GAME_BGM_VOLUME_SCALE);
 
 			// Quit returns stage play to its map and challenge play to the top screen.
 			switch (m_Data.gameMode) {

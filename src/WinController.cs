@@ -55,7 +55,7 @@ public class WinController : ResultController {
 	}
 
 	public override void OnKeyBack() {
-		AudioManager.instance.PlayBgm(Const.BGM_COMMON, 0.1f);
+		AudioManager.instance.PlayBgm(Const.BGM_COMMON, Const.GAME_BGM_VOLUME_SCALE);
 		SS.Scene.SceneManager.LoadScene("Map", new MapData(m_Data.mapMode));
 	}
 
