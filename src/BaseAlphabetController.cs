@@ -63,7 +63,7 @@ public class BaseAlphabetController : SS.Scene.Controller
         for (int i = 0; i < text.Length; i++)
         {
             //  add character
-            GameObject go = (GameObject)Object.Instantiate(m_ItemPrefab.gameObject);
+            GameObject go = Object.Instantiate(m_ItemPrefab.gameObject);
             // Clones share the prefab's parent, so they join the same layout.
             go.transform.SetParent(m_ItemPrefab.transform.parent);
             go.transform.localScale = Vector3.one;

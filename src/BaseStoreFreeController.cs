@@ -255,9 +255,7 @@ public class BaseStoreFreeController : MonoBehaviour
         // screenshot popup shares from.
         string imageUrl = Path.Combine(Application.streamingAssetsPath, "share.jpg");
 
-        string prefix = string.Empty;
-
-        WWW www = new WWW(prefix + imageUrl);
+        WWW www = new WWW(imageUrl);
         yield return www;
 
         Texture2D tex = www.texture;

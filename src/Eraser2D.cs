@@ -354,25 +354,20 @@ public class Eraser2D : MonoBehaviour
         // the size of m_ProcessedColorBlock.
         if (x + w >= m_nWidth)
         {
-            int tmpW = m_nWidth - x;
-            w = tmpW;
-
+            w = m_nWidth - x;
         }
-        int tmpW2 = w;
 
         if (y + h >= m_nHeight)
         {
-            int tmpH = m_nHeight - y;
-            h = tmpH;
+            h = m_nHeight - y;
         }
-        int tmpH2 = h;
 
         // A brush wholly outside the texture draws nothing.
-        if (tmpW2 <= 0 || tmpH2 <= 0) return;
+        if (w <= 0 || h <= 0) return;
 
-        this.ProcessColorBlock(x, y, tmpW2, tmpH2, offsetX, offsetY);
+        this.ProcessColorBlock(x, y, w, h, offsetX, offsetY);
         // The block has stride w, the same width passed to SetPixels.
-        m_Mask.SetPixels(x, y, tmpW2, tmpH2, m_ProcessedColorBlock);
+        m_Mask.SetPixels(x, y, w, h, m_ProcessedColorBlock);
     }
 
     /// <summary>

@@ -9,14 +9,14 @@ public class GameLogic {
 	/// score gives 3.
 	/// </summary>
 	public static int GetStars(int score, int maxScore) {
-		return (int)((float)score / (float)maxScore * 3f);
+		return (int)((float)score / maxScore * 3f);
 	}
 
 	/// <summary>
 	/// Paths have the form "level.unit", such as "5.1".
 	/// </summary>
 	public static void PathToLUS(string path, out int level, out int unit) {
-		string[] scorePathSplitted = path.Split(new char[1] {'.'});
+		string[] scorePathSplitted = path.Split('.');
 		level = int.Parse(scorePathSplitted[0]);
 		unit = int.Parse(scorePathSplitted[1]);
 	}

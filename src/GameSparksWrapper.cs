@@ -422,7 +422,7 @@ public class GameSparksWrapper : MonoBehaviour
                         if (response.HasErrors)
                             callback(0, false);
                         else
-                            callback(int.Parse(response.ScriptData.GetInt("data").ToString()), true);
+                            callback(response.ScriptData.GetInt("data").Value, true);
                     });
                 }
             });
@@ -554,7 +554,7 @@ public class GameSparksWrapper : MonoBehaviour
                     {
                         if (!response.HasErrors)
                         {
-                            double timestamp = double.Parse(response.ScriptData.GetDouble("data").ToString());
+                            double timestamp = response.ScriptData.GetDouble("data").Value;
                             TimeUtils.ServerNow.SetServerTime(TimeUtils.ToDateTimeByMilliseconds(timestamp));
 
                             if (callback != null)
@@ -870,8 +870,6 @@ public class GameSparksWrapper : MonoBehaviour
             .SetShortCode(shortCode)
             .Send((response) =>
             {
-                GSData i = response.ScriptData;
-
                 bool cancel = downloadIds.Count == 0 || (downloadIds.Peek() != id);
 
                 if (!cancel)

@@ -261,7 +261,7 @@ public class KanjiRenderer : MonoBehaviour
 
         // The kanji must be non-empty. Only its first character picks the file, as 5 lowercase hex
         // digits; for example 'あ' (U+3042) gives "Kanji/03042".
-        string text = Resources.Load<TextAsset>(string.Format("Kanji/{0}", GetEscapeSequence(kanji.ToCharArray()[0]))).text;
+        string text = Resources.Load<TextAsset>(string.Format("Kanji/{0}", GetEscapeSequence(kanji[0]))).text;
 
         // A blank line separates strokes, and each line holds one "x y" point. Splitting uses
         // Environment.NewLine, so the file's line endings must match the platform's.

@@ -41,7 +41,6 @@ public class MapPage : MonoBehaviour
             int index = 0;
             foreach (var pair in dictStage)
             {
-                int unit = pair.Key;
                 m_Stages[index].RefreshAvatar();
                 index++;
             }

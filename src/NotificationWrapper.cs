@@ -59,10 +59,9 @@ public class NotificationWrapper : MonoBehaviour
 
 	protected void CreateNotification(string gameName, string message, int seconds)
 	{
-		int notiId = startId;
 		// Widened to long so large delays don't overflow int; the returned ID is kept for
 		// cancelling.
-		notiId = LocalNotification.SendNotification(notiId, (long)seconds * 1000, gameName, message, Color.white, true, false, true, "app_icon");
+		int notiId = LocalNotification.SendNotification(startId, (long)seconds * 1000, gameName, message, Color.white, true, false, true, "app_icon");
 		m_NotiIds.Add(notiId);
 		startId++;
 	}

@@ -69,7 +69,6 @@ public class ResultScore : MonoBehaviour {
         }
 
         if (m_Score != null) {
-            float max = Mathf.Clamp(_wordScore, 0f, _timeBonus + _wordScore);
             m_Score.text = Mathf.RoundToInt(_wordScore)+"";
         }
     }

@@ -61,8 +61,7 @@ public class UserLogic : BaseUserLogic<UserData>
 	
 	public static int QueryScore(int level, int unit, Dictionary<string, int> stageScores) {
 		var path = GameLogic.GetScorePath(level, unit);
-		var score = stageScores.ContainsKey(path) ? stageScores[path] : 0;
-		return score;
+		return stageScores.ContainsKey(path) ? stageScores[path] : 0;
 	}
 	
 	/// <summary>
@@ -127,7 +126,7 @@ public class UserLogic : BaseUserLogic<UserData>
 		var levelUpexp = levelData.exp;
 		
 		// Progress toward the next level: exp 3 with a threshold of 10 gives 0.3.
-		return (float)user.exp / (float)levelUpexp;
+		return (float)user.exp / levelUpexp;
 	}
 	
 	public static int GetMaxHp() {
