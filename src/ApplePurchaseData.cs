@@ -18,8 +18,8 @@ public class ApplePurchaseData
         {
             // A missing Payload field leaves it null rather than throwing. Only Payload is kept
             // from the receipt.
-            var produkcja = UnityEngine.JsonUtility.FromJson<ApplePurchaseReceipt>(receipt);
-            this.inAppPurchasePayload = produkcja.Payload;
+            var parsedReceipt = UnityEngine.JsonUtility.FromJson<ApplePurchaseReceipt>(receipt);
+            this.inAppPurchasePayload = parsedReceipt.Payload;
         }
         catch
         {

@@ -284,8 +284,8 @@ public class Eraser2D : MonoBehaviour
         // m_PixelStep must be at least 1 because dx is divided by it. Integer division can stop
         // short of x2, e.g. dx=7 with step 3 stamps at x1, x1+3 and x1+6.
         int stepSign = (int) (dx / Mathf.Abs(dx) * this.m_PixelStep);
-        int num = dx / stepSign;
-        for (int i = 0; i <= num; i++)
+        int steps = dx / stepSign;
+        for (int i = 0; i <= steps; i++)
         {
             x = x1 + i * stepSign;
             // x is a float, so the slope is not truncated before rounding.
@@ -308,8 +308,8 @@ public class Eraser2D : MonoBehaviour
     {
         float x, y;
         int stepSign = (int) (dy / Mathf.Abs(dy) * this.m_PixelStep);
-        int num = (dy / stepSign);
-        for (int i = 0; i <= num; i++)
+        int steps = dy / stepSign;
+        for (int i = 0; i <= steps; i++)
         {
             y = y1 + i * stepSign;
             x = Mathf.RoundToInt(x1 + (dx * (y - y1) / dy));

@@ -357,14 +357,14 @@ public class GameSparksWrapper : MonoBehaviour
     //.Progress
     public static Dictionary<string, int> ConvertIntBaseData(IDictionary<string, object> data)
     {
-        Dictionary<string, int> sum = new Dictionary<string, int>();
+        Dictionary<string, int> converted = new Dictionary<string, int>();
 
         foreach (KeyValuePair<string, object> d in data)
         {
-            sum.Add(d.Key, Convert.ToInt32(d.Value));
+            converted.Add(d.Key, Convert.ToInt32(d.Value));
         }
 
-        return sum;
+        return converted;
     }
 
     public static void QueryProgress(string id, Action<GSData, bool> callback)

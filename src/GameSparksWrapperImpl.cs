@@ -185,7 +185,7 @@ public class GameSparksWrapperImpl : GameSparksWrapper
     }
 
     /// <summary>
-    /// Flattens "type.mode.unit.level" into keys "unit.level", e.g. unit 3, level 2 with value 80
+    /// Flattens "type.mode.level.unit" into keys "level.unit", e.g. level 3, unit 2 with value 80
     /// gives "3.2" -&gt; 80. A missing type or mode yields an empty table, never null.
     /// </summary>
     public static Dictionary<string, int> GetScoresFromGSData(GSData data, string type, string mode)
@@ -194,22 +194,22 @@ public class GameSparksWrapperImpl : GameSparksWrapper
 
         if(data.ContainsKey(type))
         {
-            var meaningData = data.GetGSData(type);
-            if(meaningData.ContainsKey(mode))
+            var typeData = data.GetGSData(type);
+            if(typeData.ContainsKey(mode))
             {
-                var stageStatus = meaningData.GetGSData(mode);
+                var modeData = typeData.GetGSData(mode);
 
-                var units = stageStatus.BaseData;
-                foreach(var unit in units)
+                var levels = modeData.BaseData;
+                foreach(var level in levels)
                 {
-                    // Each unit entry is cast to GSData; a unit that is not a nested object throws
+                    // Each level entry is cast to GSData; a level that is not a nested object throws
                     // here.
-                    var levels = ((GSData)unit.Value).BaseData;
-                    foreach(var level in levels)
+                    var units = ((GSData)level.Value).BaseData;
+                    foreach(var unit in units)
                     {
                         // Add throws on a duplicate key, and int.Parse throws on a non-integer
                         // value.
-                        scores.Add(string.Format("{0}.{1}", unit.Key, level.Key), int.Parse(level.Value.ToString()));
+                        scores.Add(string.Format("{0}.{1}", level.Key, unit.Key), int.Parse(unit.Value.ToString()));
                     }
                 } 
             }
@@ -288,8 +288,8 @@ public class GameSparksWrapperImpl : GameSparksWrapper
     }
 
     /// <summary>
-    /// Splits a "unit.level" key, e.g. "3.2" gives 3 and 2. The first part goes to the level
-    /// parameter and the second to unit. A path without a dot throws on the index.
+    /// Splits a "level.unit" key, e.g. "3.2" gives level 3 and unit 2. A path without a dot throws
+    /// on the index.
     /// </summary>
     public static void UpdateScore(string type, string path, int score, System.Action<bool, bool> callback = null)
     {

@@ -296,7 +296,7 @@ public class LearnController : Controller
                 break;
             case State.TRANING:
                 StopTrain();
-                // Show(1) presumably draws the full kanji, replacing the half-traced state.
+                // Show(1) draws the full kanji, replacing the half-traced state.
                 m_KanjiCard.kanjiRenderer.Show(1);
                 break;
         }

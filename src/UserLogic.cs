@@ -19,11 +19,11 @@ public class UserLogic : BaseUserLogic<UserData>
 	/// </summary>
 	public static bool UpdateScore(int level, int unit, int score, ref Dictionary<string, int> stageScores) {
 		var path = GameLogic.GetScorePath(level, unit);
-		var needAdd = stageScores.ContainsKey(path);
-		var score0 = needAdd ? stageScores[path] : 0;
-		if(score > score0)
+		var hasScore = stageScores.ContainsKey(path);
+		var oldScore = hasScore ? stageScores[path] : 0;
+		if(score > oldScore)
 		{
-			if (!needAdd) {
+			if (!hasScore) {
 				stageScores.Add(path, 0);
 			}
 			stageScores[path] = score;
