@@ -104,7 +104,7 @@ public class BasePauseController : Controller
 
 	protected virtual void ResetParams()
 	{
-		Time.timeScale = 1f;
+		Time.timeScale = Const.GAME_NORMAL_SPEED;
 	}
 
 	protected virtual bool GetBGM()

@@ -27,7 +27,7 @@ public class PauseController : SS.Scene.Controller {
 	/// </summary>
 	public override void OnHidden() {
 		SS.Scene.SceneManager.ShieldColor = Const.SHIELD_COLOR_DEFAULT;
-		Time.timeScale = 1f;
+		Time.timeScale = Const.GAME_NORMAL_SPEED;
 
 		switch (m_State) {
 		case State.RESUME:
